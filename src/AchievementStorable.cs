@@ -1,0 +1,21 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class AchievementStorable {
+	public IxdeniaNumber count;
+	public int countInt;
+	public List<bool> hasCollectedTierReward;
+	public IxdeniaNumber bestCountInThisRun;
+
+	public AchievementStorable( ) {
+		count = (IxdeniaNumber)0f;
+		countInt = 0;
+		bestCountInThisRun = (IxdeniaNumber)0f;
+		hasCollectedTierReward = new List<bool>( );
+		// One flag per tier, all uncollected, so Achievement can index every tier.
+		for ( int i = 0; i < ModelConfiguration.data.ACHIEVEMENT_TIERS_COUNT; i++ ) {
+			hasCollectedTierReward.Add( false );
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EpicBeaconMenu : Menu
+{
+
+	public static EpicBeaconMenu instance;
+
+	public EpicBeaconMenu()
+	{
+	}
+
+}

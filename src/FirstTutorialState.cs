@@ -1,0 +1,12 @@
+public enum FirstTutorialState
+{
+	WaitingForTap,
+	WaitingForMoney,
+	PointingAtMainWeaponsMenu,
+	PointingAtSecondWeapon,
+	WaitingForWeaponPlaced,
+	/// <summary>
+	/// Done is last at 5; adding a step before it renumbers it.
+	/// </summary>
+	Done
+}

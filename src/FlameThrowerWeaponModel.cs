@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour to SpreadWeaponModel.
+/// </summary>
+public class FlameThrowerWeaponModel : SpreadWeaponModel {
+
+	public FlameThrowerWeaponModel( ) : base() {
+	}
+}

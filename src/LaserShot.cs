@@ -1,0 +1,108 @@
+using UnityEngine;
+
+/// <summary>
+/// One beam from an emitter to a target; damage is applied only when the weapon calls
+/// TryToDealDamage.
+/// </summary>
+public class LaserShot : IxdeniaBehaviour
+{
+    [HideInInspector]
+	private GameObject lastTargetPos;
+    [HideInInspector]
+    public Enemy lastTargetEnemy;
+    [HideInInspector]
+    public WeaponType weaponType;
+
+	private WeaponModel weaponModel;
+    private LineRenderer lineRenderer;
+	private bool laserEnabled;
+	private Vector3 targetOffset;
+	private Vector3 targetWithOffset;
+
+	void Awake()
+	{
+		lineRenderer = GetComponent<LineRenderer>();
+	}
+
+	// Use this for initialization
+	void Start()
+	{
+		weaponModel = Proxy.instance.GetWeaponModel(weaponType);
+		lineRenderer.SetPosition(0, Vector3.zero);
+	}
+
+	public void TryToDealDamage ()
+	{	
+		// Checks the target object rather than the Enemy component, so the Enemy may be null if
+		// the target lacks one.
+		if(lastTargetPos != null)
+		{
+            DealDamage(lastTargetEnemy);
+        }
+	}
+	
+	Vector2 lastTargetSizeInGrid;
+	
+	void Update ()
+	{		
+        if (laserEnabled)
+		{
+            if(lastTargetPos != null)
+			{
+				// Aims at the enemy's centre offset captured when the target was set, not its
+				// pivot.
+				targetWithOffset = lastTargetPos.transform.position + targetOffset;
+                lineRenderer.SetPosition(1, targetWithOffset);
+            }
+            lineRenderer.SetPosition(0, transform.position);
+        }
+	}
+
+    public void UpdateTarget(GameObject target)
+	{
+
+        // A null target clears the aim but keeps the old enemy reference.
+        lastTargetPos = target;
+        if (lastTargetPos != null)
+        {
+			lastTargetEnemy = target.GetComponent<Enemy>();
+			targetOffset = lastTargetEnemy.GetCenterOffset ();
+        }
+    }
+
+	/// <summary>
+	/// The target argument is unused; aiming comes from UpdateTarget.
+	/// </summary>
+	public void EnableLaser(GameObject target)
+	{
+        if (lineRenderer != null)
+        {
+            lineRenderer.enabled = true;
+            lineRenderer.SetPosition(0, transform.position);
+
+            laserEnabled = true;
+        }
+	}
+
+    public void DisableLaser()
+    {
+        if (lineRenderer != null)
+        {
+            lineRenderer.enabled = false;
+            laserEnabled = false;
+        }
+	}
+
+	private void DealDamage (Enemy enemy)
+	{	
+		IxdeniaNumber totalDamageToEnemy;
+		if (Random.value < weaponModel.GetCriticalChance ()) {
+			totalDamageToEnemy = weaponModel.CalculateCriticalDamage ();
+			MoneyTextManager.instance.SpawnTextAt (enemy.gameObject, Shot.GetCritText(), true);
+		} else {
+			totalDamageToEnemy = weaponModel.GetTotalDamage ();
+		}
+		enemy.TakeDamage (totalDamageToEnemy, weaponType, false);
+	}
+
+}

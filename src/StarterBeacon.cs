@@ -1,0 +1,14 @@
+/// <summary>
+/// Manage Starter Beacon click event and its settings panel.
+/// </summary>
+public class StarterBeacon : TggBehaviour 
+{
+	private void OnMouseUp()
+	{
+		// Needs usable slots, a click CloseClick accepts, and no UI under the pointer.
+		if (WeaponSlot.AreSlotsInteractable() && CloseClick.IsValidClick() && !TggEventSystem.IsPointerOverUI()) 
+		{
+			Proxy.instance.ShowStarterBeaconMenu();
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Places this object at the mouse's screen position, in pixels, each frame.
+/// </summary>
+public class Test : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        print("update");
+        Vector3 mousePos = Input.mousePosition;
+        mousePos.z = 10;
+        transform.position = Input.mousePosition;
+
+    }
+}
