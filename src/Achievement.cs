@@ -23,7 +23,7 @@ public class Achievement : IxdeniaObject {
 		}
 	}
 
-	public void LoadFromStorage( ) {
+	public virtual void LoadFromStorage( ) {
 		if ( !StorageManager.data.achievementStorablesByType.ContainsKey( TYPE ) ) {
 			throw new UnityException( "achievementStorablesByType doesn't have key " + TYPE );
 		}

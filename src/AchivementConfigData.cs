@@ -48,11 +48,11 @@ public class AchievementsConfigurationData : ConfigurationTableScriptableObject
 	    }
 
 	    /// <summary>
-	    /// The cell holds an equation string, which TggUtils turns into a TggNumber.
+	    /// The cell holds an equation string, which IxdeniaUtils turns into an IxdeniaNumber.
 	    /// </summary>
-	    public TggNumber GetTggNumberFromEquation(string row, string column)
+	    public IxdeniaNumber GetIxdeniaNumberFromEquation(string row, string column)
 		{
-			return TggUtils.ParseMathEquation(GetString(row,column));
+			return IxdeniaUtils.ParseMathEquation(GetString(row,column));
 		}
 }
 

@@ -107,7 +107,7 @@ public class BackgroundManager : IxdeniaBehaviour {
         if (zones == null) {
             InitZones();
         }
-        if (QualityManager.Quality == QualityManager.ModeEnum.LowQuality) {
+        if (QualityManager.Quality == Quality.Low) {
             zones = zonesLQ;
         }
         else {

@@ -9,9 +9,9 @@ public abstract class Boost : IxdeniaBehaviour {
 
 	public virtual void FetchValues( ) {
 		NAME = Localization.GetText( "BOOST_NAME_" + TYPE, true );
-		// BuildingsDouble is paid for with a video; every other boost costs gems read from
+		// WeaponsBoost is paid for with a video; every other boost costs gems read from
 		// configuration.
-		if ( TYPE == BoostType.BuildingsDouble ) {
+		if ( TYPE == BoostType.WeaponsBoost ) {
 			PRICE_TYPE = BoostPriceType.Video;
 			GEMS_PRICE = 0;
 		} else {

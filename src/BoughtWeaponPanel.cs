@@ -102,7 +102,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
 
         // The primary turret takes no modules, but its module icons and lock states are still set
         // below.
-        if (weaponType == WeaponType.PRIMARY_TURRET)
+        if (weaponType == WeaponType.PrimaryTurret)
         {
             HideModuleSlots();
         }
@@ -123,7 +123,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
 
     public void SetPrimaryTurretDamage(IxdeniaNumber damage)
     {
-        if (GetWeaponType() != WeaponType.PRIMARY_TURRET)
+        if (GetWeaponType() != WeaponType.PrimaryTurret)
         {
             throw new UnityException();
         }
@@ -163,7 +163,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
 
     public virtual void FetchNumbers()
     {
-        if (weaponModel.TYPE == WeaponType.PRIMARY_TURRET)
+        if (weaponModel.TYPE == WeaponType.PrimaryTurret)
         {
             SetPrimaryTurretDamage(weaponModel.GetTotalDamage());
 

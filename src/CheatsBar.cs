@@ -60,7 +60,7 @@ public class CheatsBar : Menu
             // Clearing first means the tutorial state set next is the only stored progress when
             // the game reloads.
             StorageManager.Clear();
-            StorageManager.SetTutorialState(TutorialStorageState.DoingFirstTutorial);
+            StorageManager.StoreTutorialState(TutorialStorageState.DoingFirstTutorial);
             ResetGame();
         });
         AddButtonClickListener("ModulesTutorialButton", () =>
@@ -69,7 +69,7 @@ public class CheatsBar : Menu
             // on this instance afterwards.
             isModulesTutorialCheatOn = true;
             StorageManager.Clear();
-            StorageManager.SetTutorialState(TutorialStorageState.DoingModulesTutorial);
+            StorageManager.StoreTutorialState(TutorialStorageState.DoingModulesTutorial);
             TutorialManager.instance.AfterLoadingField();
         });
         AddButtonClickListener("FpsButton", () =>
@@ -79,7 +79,7 @@ public class CheatsBar : Menu
         AddButtonClickListener("SkipTutorialButton", () =>
         {
             StorageManager.Clear();
-            StorageManager.SetTutorialState(TutorialStorageState.AllDone);
+            StorageManager.StoreTutorialState(TutorialStorageState.AllDone);
             ResetGame();
         });
 

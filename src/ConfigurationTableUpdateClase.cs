@@ -140,6 +140,7 @@ public class " + name+ @"
 
 	public void CreateClass(string name, string text)
 	{
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Application.dataPath, name + "Data.cs"), text);
 	}
 	
 }

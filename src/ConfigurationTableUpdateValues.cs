@@ -1,13 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEditor;
 using System;
 using System.Linq;
 using System.Reflection;
-using GoogleDataUtil;
-using Google.GData.Client;
-using Google.GData.Extensions.Spreadsheets;
 
 public class ConfigurationTableUpdateValues : GDocReaderBase
 {

@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEditor;
 using System;
-using GoogleDataUtil;
-using Google.GData.Client;
-using Google.GData.Extensions.Spreadsheets;
 
 public class ConfigurationUpdateClase : GDocReaderBase
 {
@@ -76,6 +72,7 @@ return _data;
 
     public void CreateClass(string name, string text)
     {
+        System.IO.File.WriteAllText(System.IO.Path.Combine(Application.dataPath, name + "Data.cs"), text);
     }
 
 

@@ -27,7 +27,7 @@ public class DailyGiftView : IxdeniaBehaviour
 
 	public void Show(int index, DailyGift gift)
 	{
-		if (gift.GetType() == DailyGiftType.Gem) {
+		if (gift.GetType() == DailyGiftType.Gems) {
 			gem.SetActive(true);
 			module.SetActive(false);
 		}

@@ -57,7 +57,7 @@ public class DailyGiftsMenu : Menu
 				GetGiftView(i).Select();
 			}
 		}
-		AudioManager.PlaySound(SoundEffectName.daily_gifts, onlyIfNotAlreadyPlayed: true);
+		AudioManager.PlaySound(SoundEffectName.daily_gifts);
 	}
 
 
@@ -89,7 +89,7 @@ public class DailyGiftsMenu : Menu
 	void GiveGift(DailyGift gift)
 	{
 		// Types other than gem and module grant nothing.
-		if (gift.GetType() == DailyGiftType.Gem) {
+		if (gift.GetType() == DailyGiftType.Gems) {
 			Proxy.instance.AddGems(gift.GetCount(), showReward: true);
 			AudioManager.PlaySound(SoundEffectName.reward);
 		}

@@ -75,7 +75,7 @@ public class DailyGiftsModel : IxdeniaBehaviour {
 	public void OnSectorChange( int sector ) {
 		// The first gift waits for a minimum sector and then follows the states shown, so quitting
 		// with its menu open shows it again on the next entry.
-		if ( GetFirstGiftState( ) == FirstGiftState.WaitingSectorTime ) {
+		if ( GetFirstGiftState( ) == FirstGiftState.WaitingForSector ) {
 			if ( sector >= ModelConfiguration.data.MIN_SECTOR_TO_SHOW_FIRST_DAILY_GIFT ) {
 				SetFirstGiftState( FirstGiftState.ShowingFirstGiftMenu );
 				Proxy.instance.ShowDailyGiftsMenu( );

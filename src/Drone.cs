@@ -46,7 +46,7 @@ public class Drone : IxdeniaBehaviour
 		UpdateDamage ();
 
 		//the Laser drone has its lasers turned off during map transitions
-		if (GetDroneType () == DroneType.Laser) {
+		if (GetDroneType () == DroneType.PiercerDrone) {
 			BackgroundManager.onTransitionStart += () => {
 				DisableLasers ();
 			};
@@ -59,7 +59,7 @@ public class Drone : IxdeniaBehaviour
 	private void SetState (DroneState state)
 	{
 		if (state == DroneState.Firing) {
-			if (GetDroneType () != DroneType.Laser) {
+			if (GetDroneType () != DroneType.PiercerDrone) {
 				// Fires at once (delay 0) and then at the per-type interval; Moving cancels it, so
 				// every arrival restarts the cycle.
 				InvokeRepeating (Shoot, 0, Proxy.instance.GetDroneTimeBetweenShots (GetDroneType ()));
@@ -68,7 +68,7 @@ public class Drone : IxdeniaBehaviour
 			}
 
 		} else if (state == DroneState.Moving) {
-			if (GetDroneType () != DroneType.Laser) {
+			if (GetDroneType () != DroneType.PiercerDrone) {
 				CancelInvoke (Shoot);
 			} else {
 				DisableLasers ();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UniRx;
 
 public class EnemyManager : IxdeniaBehaviour
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using CynerioGamesUtils;
 
-using Cases;
 using UnityEngine;
 
 

@@ -1,4 +1,3 @@
-using CynerioGamesUtils;
 using UnityEngine;
 
 /// <summary>

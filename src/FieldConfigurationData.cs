@@ -1,6 +1,5 @@
 using System;
 using System.Reflection;
-using Lorvazo.TGG.MonoBehaviourScripts;
 using UnityEngine;
 
 

@@ -129,7 +129,7 @@ public class FreedomFighter {
             return result;
         } else {
             IxdeniaNumber result;
-            if (ACCUMULATOR.Equals(FreedomFighterAccumulator.Constant)) {
+            if (ACCUMULATOR.Equals(FreedomFighterAccumulator.Product)) {
                 // Linear growth: BASE_BENEFIT 2, BENEFIT_FACTOR 0.5 at level 3 gives 2 + 0.5 * 2 =
                 // 3.
                 result = (IxdeniaNumber) (BASE_BENEFIT + BENEFIT_FACTOR * (level - 1));
@@ -138,7 +138,7 @@ public class FreedomFighter {
                 // 2.42.
                 result = (IxdeniaNumber) (BASE_BENEFIT * Mathf.Pow(BENEFIT_FACTOR, level - 1));
             } else {
-                // Throws for any accumulator other than Constant or Power, and only when equations
+                // Throws for any accumulator other than Product or Power, and only when equations
                 // are off.
                 throw new UnityException();
             }

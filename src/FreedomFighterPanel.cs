@@ -31,7 +31,7 @@ public class FreedomFighterPanel : IxdeniaBehaviour
 			() => {
 				Proxy.instance.UpgradeFreedomFighter(freedomFighterType);
 				StatsTracker.GetData().totalFreedomFightersEnlisted++;
-				AudioManager.PlaySound(IxdeniaUtils.GetEnumFromString<SoundEffectName>("new_freedom_fighter_" + freedomFighterType), onlyIfNotAlreadyPlayed: true);
+				AudioManager.PlaySound(IxdeniaUtils.GetEnumFromString<SoundEffectName>("new_freedom_fighter_" + freedomFighterType));
 			}
 		);
 		AddButtonClickListener(

@@ -1,4 +1,3 @@
-using Cases;
 using UnityEngine;
 
 

@@ -2,7 +2,8 @@
 public class HighestValueAchievement : Achievement {
     IxdeniaNumber bestCountInThisRun;
 
-    public HighestValueAchievement() {
+    public override void LoadFromStorage() {
+        base.LoadFromStorage();
         bestCountInThisRun = StorageManager.data.achievementStorablesByType[TYPE].bestCountInThisRun;
     }
 

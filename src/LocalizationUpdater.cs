@@ -1,9 +1,5 @@
 using UnityEngine;
-using UnityEditor;
 using System.IO;
-using GoogleDataUtil;
-using Google.GData.Client;
-using Google.GData.Extensions.Spreadsheets;
 
 public class LocalizationUpdater : GDocReaderBase
 {

@@ -118,7 +118,7 @@ public class MainBoughtWeaponPanel : BoughtWeaponPanel
         upgradeButton.UpdateBuyMultiplierAndForm();
 		reassembliesPanel.Init(weaponType);
 		// The character has no module label; the Find check lets panels without that child pass.
-		if (GetWeaponType() == WeaponType.Character && transform.Find("ModuleLabel") != null)
+		if (GetWeaponType() == WeaponType.PrimaryTurret && transform.Find("ModuleLabel") != null)
         {
             FindGameObject("ModuleLabel").SetActive(false);
 		}

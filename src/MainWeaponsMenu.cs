@@ -155,7 +155,7 @@ public class MainWeaponsMenu : WeaponsMenu
 
     public void OnReassembliesLoaded()
     {
-        WeaponType[] types = GetWeaponTypes();
+        List<WeaponType> types = GetWeaponTypes();
         foreach (WeaponType type in types)
         {
             // Assumes each weapon type returned here has a panel; a missing one throws at the

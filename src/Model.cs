@@ -283,7 +283,7 @@ public class Model : IxdeniaBehaviour
 
     // this is only called when choosing a weapon card in GameMenu.
     public void SelectWeaponForCreationIfEnoughMoney (WeaponType weaponType){
-        IxdeniaNumber price = weaponsModel.CalculateWeaponNextUpgradePrice (weaponType);
+        IxdeniaNumber price = weaponsModel.CalculateWeaponNextUpgradePrice (weaponType, false);
         if (money >= price){
             Proxy.instance.SelectWeaponForCreation(weaponType);
         }
@@ -541,7 +541,7 @@ public class Model : IxdeniaBehaviour
     }
 
     public bool IsWeaponAffordable(WeaponType weaponType){
-        var price = GetWeaponModel(weaponType).CalculateNextUpgradePrice();
+        var price = GetWeaponModel(weaponType).CalculateNextUpgradePrice(false);
         return money >= price;
     }
 
@@ -636,7 +636,7 @@ public class Model : IxdeniaBehaviour
     }
 
     public IxdeniaNumber GetPrestigeReward(){
-        return PrisonersModel.CalculatePrestigeReward(wavesAndSectorsModel.GetSector());
+        return PrisonersModel.CalculatePrestigeReward(wavesAndSectorsModel.GetSector(), false);
     }
 
     public bool CanAffordDoublePrestigeReward(){

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Cases;
 using UnityEngine;
 
 /// <summary>

@@ -53,7 +53,7 @@ public class ModuleShipGraphic : IxdeniaBehaviour
 		} else if (GetCurrentModuleScope () == ModuleScope.Universal) {
 			ChangeAllPipesColor (atachedModuleGraphicLight.color);
 		}
-		else if (GetCurrentModuleScope () == ModuleScope.All || modules.Count == 0) {
+		else if (GetCurrentModuleScope () == ModuleScope.Solo || modules.Count == 0) {
 			ModuleGraphicManager.instance.ChangeAllPipesToOriginalColor();
 		}
 	}

@@ -221,7 +221,7 @@ public class ModulesModel {
 		module.BUFF = CalculateRandomBuff();
 		module.SCOPE = CalculateRandomScope();
 		StoreItemType itemType;
-		if (gift.GetTier() == ModuleDailyGiftTier.Small) {
+		if (gift.GetTier() == ModuleDailyGiftTier.Low) {
 			itemType = StoreItemType.Tier1To3Module;						
 		} else if (gift.GetTier() == ModuleDailyGiftTier.Medium) {
 			itemType = StoreItemType.Tier3To4Module;						

@@ -48,7 +48,7 @@ public class NormalBoost : Boost {
         isActivated = activated;
         Proxy.instance.OnBoostActivationChange(TYPE, activated);
 
-        if (TYPE == BoostType.Mothership || TYPE == BoostType.FiringSquad){
+        if (TYPE == BoostType.WeaponsBoost || TYPE == BoostType.FiringSquad){
             Model.instance.GetWeaponsModel().OnDamageBoostChange();
         }
 
@@ -58,10 +58,10 @@ public class NormalBoost : Boost {
     }
 
     /// <summary>
-    /// Mothership counts as always active when ads are disabled, whatever isActivated says.
+    /// WeaponsBoost counts as always active when ads are disabled, whatever isActivated says.
     /// </summary>
     public override bool IsActivated(){
-        if (TYPE == BoostType.Mothership){
+        if (TYPE == BoostType.WeaponsBoost){
             if (StorageManager.data.disableAds){
                 return true;
             }

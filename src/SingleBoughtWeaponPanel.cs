@@ -68,7 +68,7 @@ public class SingleBoughtWeaponPanel : MainBoughtWeaponPanel
         // Recorded after the base update so GetCurrentWeaponType reflects the type just shown.
         currentWeaponType = weaponType;
         // The character cannot be moved, so its move button is hidden.
-        if (weaponType == WeaponType.Character)
+        if (weaponType == WeaponType.PrimaryTurret)
         {
             GetButton("MoveButton").gameObject.SetActive(false);
         } else

@@ -33,10 +33,10 @@ public class SpecialButton : Menu
 
     public void OnSectorChange(int sector)
     {
-        if (GetState() == SpecialButtonState.None)
+        if (GetState() == SpecialButtonState.WaitingForSector)
         {
             // Shown only once, the first time the sector reaches the threshold while the state is
-            // None.
+            // WaitingForSector.
             if (sector >= ModelConfiguration.data.MIN_SECTOR_TO_SHOW_SPECIAL_MENU)
             {
                 Show();

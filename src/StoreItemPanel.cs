@@ -80,7 +80,7 @@ public abstract class StoreItemPanel : IxdeniaBehaviour
             descriptionTextPro.text = Localization.GetText("STORE_ITEM_DESCRIPTION_" + type, true);
         }
 
-        if (item.CLASS == StoreItemClass.Weapon)
+        if (item.CLASS == StoreItemClass.Pack)
         {
             highlight = FindGameObject("Highlight");
             highlight.SetActive(false);
@@ -169,7 +169,7 @@ public abstract class StoreItemPanel : IxdeniaBehaviour
                 highlight.SetActive(false);
             }
         }
-        else if(item.CURRENCY == Currency.Money)
+        else if(item.CURRENCY == Currency.Dollars)
         {
             // Debug builds and free-IAP mode skip the real purchase and complete at once.
             if (Debug.isDebugBuild || StoreMenu.instance.AreIapsFree())

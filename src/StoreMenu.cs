@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using GameResources;
 
 /// <summary>
 /// Shop screen that lists store item panels and filters them by section; ModulesStoreMenu derives

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameResources;
 using UnityEngine;
 
 /// <summary>

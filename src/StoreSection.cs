@@ -1,4 +1,3 @@
-using GameResources;
 
 public class StoreSection : StoreObject
 {

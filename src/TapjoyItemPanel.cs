@@ -1,4 +1,3 @@
-using GameResources;
 
 /// <summary>
 /// Store panel that opens the offerwall instead of taking a payment.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameResources;
 
 /// <summary>
 /// Tutorial arrows keyed by type; each one is found as a child named "&lt;Type&gt;Arrow".

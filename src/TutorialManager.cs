@@ -16,11 +16,11 @@ public class TutorialManager : IxdeniaBehaviour {
   /// </summary>
   public void AfterLoadingField() {
     if (GetState() == TutorialStorageState.AllDone) {
-      UnlockAllButtons();
+      MenusBar.instance.UnlockAllButtons();
     } else if (GetState() == TutorialStorageState.WaitingToUnlockPrestige) {
-      UnlockAllButtons();
+      MenusBar.instance.UnlockAllButtons();
       MenusBar.instance.LockFreedomFightersButton();
-    } else if (GetState() == TutorialStorageState.FirstTutorial) {
+    } else if (GetState() == TutorialStorageState.DoingFirstTutorial) {
       FirstTutorial.instance.StartTutorial();
     } else if (GetState() == TutorialStorageState.DoingModulesTutorial) {
       // Deferred to the next frame rather than started directly, so the tutorial begins after the
@@ -41,7 +41,7 @@ public class TutorialManager : IxdeniaBehaviour {
       MenusBar.instance.UnlockAllButtons();
     }
     // Achievements stay locked while either guided tutorial is running.
-    if ((GetState() != TutorialStorageState.FirstTutorial) && (GetState() != TutorialStorageState.DoingModulesTutorial)) {
+    if ((GetState() != TutorialStorageState.DoingFirstTutorial) && (GetState() != TutorialStorageState.DoingModulesTutorial)) {
       MenusBar.instance.UnlockAchievementsButton();
     }
   }
@@ -123,7 +123,7 @@ public class TutorialManager : IxdeniaBehaviour {
   /// </summary>
   public bool AllowsOfflineProgress() {
     return (
-      (GetState() != TutorialStorageState.FirstTutorial) &&
+      (GetState() != TutorialStorageState.DoingFirstTutorial) &&
       (GetState() != TutorialStorageState.DoingModulesTutorial)
     );
   }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Lorvazo.TGG.MonoBehaviourScripts;
 using UnityEngine;
 
 

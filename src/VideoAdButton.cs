@@ -75,7 +75,7 @@ public class VideoAdButton : Menu {
       ShowButtonIfAdsReady();
     } else if (GetState() == VideoAdButtonState.ShowingAd) {
       ShowButtonIfAdsReady();
-    } else if (GetState() == VideoAdButtonState.Disabled) {
+    } else if (GetState() == VideoAdButtonState.WaitingForSector) {
       Hide();
     }
   }
@@ -88,7 +88,7 @@ public class VideoAdButton : Menu {
   }
 
   public void OnSectorChange(int sector) {
-    if (GetState() == VideoAdButtonState.Disabled) {
+    if (GetState() == VideoAdButtonState.WaitingForSector) {
       // The button stays disabled until sector 11 is reached.
       if (sector >= 11) {
         ShowButtonIfAdsReady();

@@ -1,4 +1,3 @@
-using NewNet.Connection.Messages;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

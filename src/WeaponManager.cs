@@ -1,4 +1,3 @@
-using NewNet.Connection.Messages;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

@@ -64,7 +64,7 @@ public class WeaponModel {
     public virtual void FetchValues() {
 
         // The localization key is built from the enum name, for example
-        // "WEAPON_NAME_primary_turret".
+        // "WEAPON_NAME_PrimaryTurret".
         NAME                    = Localization.GetText("WEAPON_NAME_" + TYPE);
 
         SHOT_SPEED              = GetFloat("SHOT_SPEED");
@@ -180,7 +180,7 @@ public class WeaponModel {
         // reads totalDamage.
         totalDamage = CalculateTotalDamage(true);
 
-        if(TYPE == WeaponType.primary_turret) {
+        if(TYPE == WeaponType.PrimaryTurret) {
             Proxy.instance.OnPrimaryTurretDamageChange(totalDamage);
         } else {
             // totalDamageWithoutModules is still the old value at this point, but
@@ -389,7 +389,7 @@ public class WeaponModel {
     public virtual void SetBaseValues() {
 
         // The primary turret starts owned at level 1; every other weapon starts locked at level 0.
-        if(TYPE == WeaponType.primary_turret) { // enabled at the beginning
+        if(TYPE == WeaponType.PrimaryTurret) { // enabled at the beginning
             level = 1;
         } else {
             level = 0; // disabled at the beginning
@@ -421,7 +421,7 @@ public class WeaponModel {
         IxdeniaNumber damage = CalculateBaseDamage();
 
         // overdrive might be different in other projects
-        if(TYPE == WeaponType.primary_turret) {
+        if(TYPE == WeaponType.PrimaryTurret) {
             // Only the primary turret gets the overdrive factor and its own freedom fighter damage
             // buff.
             damage *= Proxy.instance.GetOverdriveFactor();
@@ -498,7 +498,7 @@ public class WeaponModel {
     {
 
         // The primary turret and locked weapons never take module buffs.
-        if (TYPE == WeaponType.primary_turret || level == 0) {
+        if (TYPE == WeaponType.PrimaryTurret || level == 0) {
             return 1.0f;
         }
 
@@ -591,7 +591,7 @@ public class WeaponModel {
             }
         }
 
-        Model.instance.GetAchievementsModel().IncreaseCount(AchievementType.WeaponUpgrades);
+        Model.instance.GetAchievementsModel().IncreaseCount(AchievementType.WeaponUpgrades, 1);
 
         OnLevelChange();
     }
@@ -678,7 +678,7 @@ public class WeaponModel {
         kills = aKills;
     }
 
-    public void LoadDamageDealtSinceBeginning(int aDamage) {
+    public void LoadDamageDealtSinceBeginning(IxdeniaNumber aDamage) {
         damageDealtSinceBeginning = aDamage;
     }
 

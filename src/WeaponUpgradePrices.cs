@@ -81,16 +81,16 @@ public class WeaponUpgradePrices {
 
 	public IxdeniaNumber CalculateUpgradePrice( int originLevel ) {
 		IxdeniaNumber exponent;
-		// The Blaster's exponent is one lower, so its price at each level equals the price other
+		// The primary turret's exponent is one lower, so its price at each level equals the price other
 		// weapons have one level earlier.
-		if ( TYPE == WeaponType.Blaster ) {
+		if ( TYPE == WeaponType.PrimaryTurret ) {
 			exponent = (IxdeniaNumber)( (originLevel) - 1 );
 		} else {
 			exponent = (IxdeniaNumber)( (originLevel) - 0 );
 		}
 		var upgradePrice = UPGRADE_PRICE_BIG_MULTIPLIER * (UPGRADE_PRICE_BASE).Pow( exponent );
 		// Freedom fighter buffs can change the raw price before it is returned.
-		upgradePrice = Model.instance.GetFreedomFightersModel( ).Operate<IxdeniaNumber>( upgradePrice, FreedomFighterBuffType.WeaponUpgradePrice );
+		upgradePrice = Model.instance.GetFreedomFightersModel( ).Operate( upgradePrice, FreedomFighterBuffType.WeaponUpgradePrice );
 		return upgradePrice;
 	}
 

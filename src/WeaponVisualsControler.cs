@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Plays one weapon's shot visuals: particles at the current spawn point and a shot animation.

@@ -93,6 +93,7 @@ public class WeaponsModel  {
 
 			weaponModel.LoadLevel (weaponStorable.level);
 			weaponModel.LoadKills (weaponStorable.kills);
+			weaponModel.LoadDamageDealtSinceBeginning (weaponStorable.damageDealtSinceBeginning);
 			// The primary turret gets reassemblies and damage even at level 0, but never a slot,
 			// modules or OnCreateWeapon. Other weapons at level 0 only get level and kills.
 			if (weaponType == WeaponType.PrimaryTurret) {
