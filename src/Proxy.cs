@@ -291,8 +291,13 @@ public class Proxy : IxdeniaBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Raised once, when every saved weapon has been loaded; the total shown at PostInit counted no
+	/// levels yet, so it is shown again.
+	/// </summary>
 	public void OnReassembliesLoaded()
 	{
+		Model.instance.GetWeaponsModel().OnTotalDpsChange();
 		MainWeaponsMenu.instance.OnReassembliesLoaded();
 		WeaponsMenuForSlots.instance.UpdateReassemblies();
 		WeaponMenu.instance.OnReassembliesLoaded();

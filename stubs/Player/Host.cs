@@ -52,7 +52,9 @@ public static class Host
 				var go = Engine.Find(arg);
 				if (go == null) return "not found: " + arg + "\n";
 				if (!go.activeInHierarchy) return "inactive: " + arg + "\n";
-				result = Engine.Click(go) ? "" : "nothing to click at " + arg + "\n";
+				var selectable = go.GetComponentInParent<UnityEngine.UI.Selectable>();
+				bool handled = Engine.Click(go);
+				result = !handled ? "nothing to click at " + arg + "\n" : selectable != null && !selectable.IsInteractable() ? "not interactable: " + arg + "\n" : "";
 				Engine.Frame();
 				break;
 			}

@@ -21,6 +21,7 @@ namespace UnityEngine
 		internal static string activeScene;
 		internal static List<string> loadedScenes = new List<string>();
 		static List<GameObject> roots = new List<GameObject>();
+		internal static List<GameObject> assets = new List<GameObject>();
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<InvokeEntry> invokes = new List<InvokeEntry>();
@@ -43,6 +44,8 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var g in LiveObjects()) MarkDestroyed(g);
+			foreach (var g in assets) if (!g.destroyed) MarkDestroyed(g);
+			assets.Clear(); SceneManager.pending.Clear();
 			roots.Clear(); version++; behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLoads.Clear(); contacts.Clear();
 			loadedScenes.Clear(); currentScene = null; activeScene = null;
 			frameCount = 0; now = 0; inFrame = false; tapTarget = null; pointerTarget = null;
@@ -64,7 +67,7 @@ namespace UnityEngine
 				var active = new List<Component>();
 				foreach (var g in ActiveObjects()) foreach (var c in g.components) if (c is CircleCollider2D || c is Animator) active.Add(c);
 				Contacts(active);
-				if (tapTarget != null && tapTarget.IsLive)
+				if (tapTarget != null && tapTarget.IsLive && tapTarget.activeInHierarchy)
 				{
 					SendToBehaviours(tapTarget, "OnMouseDown", null);
 					SendToBehaviours(tapTarget, "OnMouseUp", null);
@@ -90,13 +93,14 @@ namespace UnityEngine
 			if (go == null || !go.IsLive || !go.activeInHierarchy) return false;
 			var data = new PointerEventData(EventSystem.current) { position = (Vector2)go.transform.position };
 			pointerTarget = go;
-			bool handled;
+			bool handled, wasInFrame = inFrame;
+			inFrame = true;
 			try
 			{
 				handled = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data)) | Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
 				handled |= Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
 			}
-			finally { pointerTarget = null; }
+			finally { pointerTarget = null; inFrame = wasInFrame; }
 			if (!inFrame) { RunLoads(); RunDestroys(); }
 			return handled;
 		}
@@ -134,7 +138,7 @@ namespace UnityEngine
 		public static string Dump(string path)
 		{
 			var sb = new StringBuilder();
-			if (string.IsNullOrEmpty(path)) { foreach (var r in roots.ToArray()) if (r.IsLive && r.activeSelf) DumpObject(sb, r, 0); }
+			if (string.IsNullOrEmpty(path)) { foreach (var r in roots.ToArray()) if (r.IsLive && r.activeSelf && (r.hideFlags & HideFlags.HideInHierarchy) == 0) DumpObject(sb, r, 0); }
 			else
 			{
 				var go = Find(path);
@@ -284,6 +288,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>True when the object, or an object it sits on or under, is to be destroyed at the end of this frame.</summary>
+		internal static bool DestroyQueued(Object obj)
+		{
+			Transform t = obj is Component c ? c.transform : obj is GameObject g ? g.transform : null;
+			for (; t != null; t = t.parent) if (destroyQueue.Exists(e => e.Value <= now + 1e-6 && (e.Key == t.gameObject || e.Key == obj))) return true;
+			return false;
+		}
 		internal static void QueueDestroy(Object obj, double delay) => destroyQueue.Add(new KeyValuePair<Object, double>(obj, now + delay));
 
 		internal static void DestroyNow(Object obj)

@@ -24,11 +24,11 @@ namespace UnityEngine
 			tr = new Transform();
 			tr.go = this;
 			this.components.Add(tr);
-			if (!prefab) { scene = Engine.currentScene; Engine.AddRoot(this); }
+			if (!prefab) { scene = Engine.currentScene ?? Engine.activeScene; Engine.AddRoot(this); }
 		}
 
 		/// <summary>Not Unity API: an asset object outside every scene (see CONTRACT.md). Parent children under it before adding their components.</summary>
-		public static GameObject CreatePrefab(string name) => new GameObject(name, true);
+		public static GameObject CreatePrefab(string name) { var g = new GameObject(name, true); Engine.assets.Add(g); return g; }
 
 		public GameObject gameObject => this;
 		public Transform transform { get { Check(); return tr; } }

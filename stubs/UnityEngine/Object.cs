@@ -24,7 +24,7 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
 		public override int GetHashCode() => instanceId;
-		public override string ToString() => name + " (" + GetType().FullName + ")";
+		public override string ToString() => destroyed ? "null" : objectName + " (" + GetType().FullName + ")";
 
 		/// <summary>Takes effect at the end of the current frame, as in Unity.</summary>
 		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj, 0); }
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Engine.Clone(original, parent, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, null, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Engine.Clone(original, parent, position, rotation);
-		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Engine.FindLive(typeof(T), false)) return (T)o; return null; }
+		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Engine.FindLive(typeof(T), false)) if (!Engine.DestroyQueued(o)) return (T)o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { var r = new List<T>(); foreach (var o in Engine.FindLive(typeof(T), false)) r.Add((T)o); return r.ToArray(); }
 	}
 
