@@ -222,13 +222,18 @@ public static class PrefabBuilder
 			"WeaponSlots/WeaponSlot ({0.." + (count - 1) + "}):WeaponSlot,BoxCollider",
 			"Model/Modules/ModuleSlot ({0.." + (count - 1) + "})/Graphic:ModuleShipGraphic,MeshFilter,MeshRenderer",
 			"Model/Modules/ModuleSlot ({0.." + (count - 1) + "})/Graphic/Light:Light" };
-		string slots = "";
+		string slots = "", pipes = "";
 		for (int i = 0; i < count; i++)
 		{
 			slots += (i == 0 ? "" : ";") + "WeaponSlot (" + i + ")";
 			spec.Add("@WeaponSlots/WeaponSlot (" + i + "):Transform.localPosition=" + (i % 6) + "," + (-3 - i / 6) + ",0");
+			// A pipe group per trio of slots.
+			spec.Add("Model/Pipes/Group" + i / 3 + ":MeshRenderer");
+			spec.Add("@Model/Modules/ModuleSlot (" + i + ")/Graphic:ModuleShipGraphic.pipeGroupMeshRenderer=/Model/Pipes/Group" + i / 3);
+			pipes += i % 3 != 0 ? "" : (i == 0 ? "" : ";") + "Model/Pipes/Group" + i / 3;
 		}
 		spec.Add("@WeaponSlots:WeaponSlotsManager.slots=" + slots);
+		spec.Add("@:ModuleGraphicManager.pipesMeshRenderer=" + pipes);
 		return spec.ToArray();
 	}
 

@@ -14,7 +14,8 @@ using UnityEngine.UI;
 /// "[-]path[:Type,Type,#layer,%tag]" makes the object at path (relative to the root; "-" starts it
 /// inactive) with those components; "path&lt;Fragment" puts a fragment's lines under path;
 /// "@path:Type.field=value[;value]" sets an inspector field, the value being a path from the
-/// owner ("/..." from the root, "$Name" a prefab) or a literal. "{0..3}" and "{a,b}" expand.
+/// owner ("/..." from the root, "$Name" a prefab) or a literal. "{0..3}" and "{a,b}" expand (the
+/// same braces twice in a line take the same choice).
 /// Art (sprites, materials, meshes, clips) gets blank placeholders, as Unity leaves no serialized
 /// list or [Serializable] field null.
 /// </summary>
@@ -70,6 +71,7 @@ public static class SceneBuilder
 		"@TutorialArrows:TutorialArrows.moduleArrow=ModuleArrow", "@TutorialArrows:TutorialArrows.buyButtonArrow=BuyButtonArrow",
 		"TutorialSign:TutorialSign", "TutorialSign/Text:Text",
 		"-InstructionsSign:InstructionsSign", "InstructionsSign/CancelButton<Button", "InstructionsSign/Text:Text",
+		"-RaysBackground:RaysBackground", "@{NewModule,Notification,WelcomeBack,HelicarrierUpgraded}Menu:{NewModule,Notification,WelcomeBack,HelicarrierUpgraded}Menu.raysBackground=/RaysBackground",
 		"SlideUpPanel:SlideUpPanel,Animator", "SlideUpPanel/ExitButton:IxdeniaButton", "@SlideUpPanel:RectTransform.anchoredPosition=0,-69.5",
 		"-StoreMenu:StoreMenu,SlideUpMenuComponent", "StoreMenu<Scroll", "StoreMenu/Bar/{Bundles,Gems,Drones}Button:IxdeniaButton",
 		"StoreMenu/Bar/{Bundles,Gems,Drones}Button/Highlight",
@@ -85,8 +87,7 @@ public static class SceneBuilder
 		"{Main,Weapon,New}ModuleMenu/{Name,Description,BuffText,ScopeText}:Text",
 		"{Main,Weapon,New}ModuleMenu/Images/{Damage,Speed,Money,CriticalDamage}Module",
 		"{Main,Weapon}ModuleMenu/{Discard,AttachToWeapon}Button<Button", "{Main,Weapon}ModuleMenu/Outside<Button",
-		"WeaponModuleMenu/{Remove,Swap}Button<Button", "NewModuleMenu/{AttachToWeapon,Ok}Button<Button", "NewModuleMenu/RaysBackground:RaysBackground",
-		"@NewModuleMenu:NewModuleMenu.raysBackground=RaysBackground",
+		"WeaponModuleMenu/{Remove,Swap}Button<Button", "NewModuleMenu/{AttachToWeapon,Ok}Button<Button",
 		"-ModuleCombiningMenu:ModuleCombiningMenu", "ModuleCombiningMenu<Popup", "ModuleCombiningMenu/CombineButton<Button",
 		"ModuleCombiningMenu/Slot{1..3}:ModuleCombiningSlot,IxdeniaButton", "ModuleCombiningMenu/Slot{1..3}/ModuleView<ModuleView",
 		"ModuleCombiningMenu/Slot{1..3}/ModuleView/Image:Image",
@@ -356,7 +357,8 @@ public static class SceneBuilder
 				{
 					choices.AddRange(inside.Split(','));
 				}
-				foreach (string expanded in Expand(choices.ConvertAll(c => line.Substring(0, open) + c + line.Substring(close + 1))))
+				// Every occurrence of the same braces takes the same choice.
+				foreach (string expanded in Expand(choices.ConvertAll(c => line.Replace(line.Substring(open, close - open + 1), c))))
 				{
 					yield return expanded;
 				}

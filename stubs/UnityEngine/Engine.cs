@@ -46,7 +46,7 @@ namespace UnityEngine
 			foreach (var g in LiveObjects()) MarkDestroyed(g);
 			foreach (var g in assets) if (!g.destroyed) MarkDestroyed(g);
 			assets.Clear(); SceneManager.pending.Clear();
-			roots.Clear(); version++; behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLoads.Clear(); contacts.Clear();
+			roots.Clear(); version++; behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLoads.Clear(); contacts.Clear(); exceptions.Clear();
 			loadedScenes.Clear(); currentScene = null; activeScene = null;
 			frameCount = 0; now = 0; inFrame = false; tapTarget = null; pointerTarget = null;
 			Input.Clear();
@@ -407,8 +407,12 @@ namespace UnityEngine
 			if (CallMessage(mb, "Start", null) is IEnumerator routine) StartCoroutine(mb, routine);
 		}
 
+		/// <summary>The exceptions logged since the last Reset (the loop goes on after each, as in Unity).</summary>
+		public static List<Exception> exceptions = new List<Exception>();
+
 		internal static void LogException(Exception e)
 		{
+			exceptions.Add(e);
 			Console.Error.WriteLine(e.GetType().Name + ": " + e.Message);
 			Console.Error.WriteLine(e.StackTrace);
 		}
