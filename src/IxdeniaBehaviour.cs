@@ -98,7 +98,7 @@ public class IxdeniaBehaviour : MonoBehaviour
 		Transform except = exceptPath == null ? null : Find(exceptPath);
 		foreach (IxdeniaButton button in GetComponentsInChildren<IxdeniaButton>(true))
 		{
-			if (button.transform != except)
+			if (button.transform != except && button.name != exceptPath)
 			{
 				button.Lock();
 			}

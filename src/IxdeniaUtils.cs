@@ -109,6 +109,10 @@ public static class IxdeniaUtils
 
 	public static T mGetRandomListElement<T>(this List<T> list)
 	{
+		if (list.Count == 0)
+		{
+			return default(T);
+		}
 		return list[UnityEngine.Random.Range(0, list.Count)];
 	}
 

@@ -23,7 +23,7 @@ public static class PrefabBuilder
 		{ "Unbought", new[] { "NameText:Text", "DpsText:Text", "WeaponImage:Image", "BuyButton<Button" } },
 		{ "StoreItem", new[] { "BuyButton<Button", "BuyButton/{Gem,Discount}", "BuyButton/Discount/Text:Text", "NameText:TextMeshProUGUI",
 			"DescriptionText:Text", "Highlight", "{Image,ImageFrame}:Image" } },
-		{ "Shot", new[] { ":Shot,CircleCollider2D,Rigidbody2D", "Sprite", "@:CircleCollider2D.radius=0.2" } },
+		{ "Shot", new[] { ":Shot,CircleCollider2D", "Sprite", "@:CircleCollider2D.radius=0.2" } },
 		{ "Weapon", new[] { ":ShooterComponent,BoxCollider", "SpawnPoint", "@:ShooterComponent.shotSpawnPoints=SpawnPoint", "@:ShooterComponent.shotPrefab=$SimpleShot" } },
 		{ "Beam", new[] { "Beam:LineRenderer,LaserShot" } },
 		{ "Plane", new[] { ":EnemyMeasurements,CircleCollider2D", "HPBarPrefab:HPBarGraphic", "HPBarPrefab/Foreground",
@@ -71,7 +71,7 @@ public static class PrefabBuilder
 		{ "ShotlessExplosion", new[] { ":GravityDistortionFieldExplotion", "Particles:ParticleSystem" } },
 		{ "{Simple,Drone}Shot", new[] { "<Shot" } },
 		{ "{Rocket,BombardDrone}Shot", new[] { "<Shot", ":Rocket" } },
-		{ "SonicBlastWave", new[] { ":LargeWaveShot,CircleCollider2D,Rigidbody2D", "Sprite", "@:CircleCollider2D.radius=2.5" } },
+		{ "SonicBlastWave", new[] { ":LargeWaveShot,CircleCollider2D", "Sprite", "@:CircleCollider2D.radius=2.5" } },
 		{ "{Money,Crit}Text", new[] { ":TextMeshPro" } },
 		{ "{Cloud,CloudTransitionClouds}", new[] { "" } },
 		{ "{Islands,Desert,Airport,City,Forest,Space}Prop", new[] { "" } },
@@ -101,7 +101,6 @@ public static class PrefabBuilder
 	};
 
 	static Dictionary<string, GameObject> prefabs;
-	static PrefabManagerData data;
 
 	public static GameObject Get(string name)
 	{
@@ -114,7 +113,7 @@ public static class PrefabBuilder
 	public static void Build()
 	{
 		prefabs = new Dictionary<string, GameObject>();
-		data = ScriptableObject.CreateInstance<PrefabManagerData>();
+		PrefabManagerData data = ScriptableObject.CreateInstance<PrefabManagerData>();
 		data.prefabs = new List<GameObject>();
 		data.weaponPrefabs = new List<GameObject>();
 		data.oldPlanes = new List<GameObject>();

@@ -39,9 +39,9 @@ public static class SceneBuilder
 
 	static readonly string[] hud =
 	{
-		":Canvas,CanvasHelper,TooltipController", "@:TooltipController.tooltipPrefab=$Tooltip",
+		":Canvas,CanvasHelper,TooltipController", "@:TooltipController.tooltipPrefab=$Tooltip", "@:RectTransform.sizeDelta=360,640",
 		"SafeArea",
-		"Game:Proxy,Model,IdleSpacePurchaser,AppsflayerIxdenia,IxdeniaTweenSurrogate",
+		"Game:Proxy,Model,IdleSpacePurchaser,AppsflayerIxdenia",
 		"EventSystem:EventSystem",
 		"Tutorials:TutorialManager,FirstTutorial,ModulesTutorial,PrestigeTutorial",
 		"MoneyBar:MoneyBar", "MoneyBar/Text:Text",
@@ -83,8 +83,8 @@ public static class SceneBuilder
 		"-WeaponsMenuForSlots:WeaponsMenuForSlots", "WeaponsMenuForSlots<Scroll", "WeaponsMenuForSlots<Popup",
 		"-ModulesMenu:ModulesMenu,SlideUpMenuComponent", "ModulesMenu<Scroll", "ModulesMenu/{Buy,Combine}Button<Button",
 		"-WeaponModulesMenu:WeaponModulesMenu", "WeaponModulesMenu<Scroll", "WeaponModulesMenu<Popup", "WeaponModulesMenu/BuyButton<Button",
-		"-MainModuleMenu:MainModuleMenu", "-WeaponModuleMenu:WeaponModuleMenu", "-NewModuleMenu:NewModuleMenu",
-		"{Main,Weapon,New}ModuleMenu/{Name,Description,BuffText,ScopeText}:Text",
+		"-{Main,Weapon,New}ModuleMenu:{Main,Weapon,New}ModuleMenu",
+		"{Main,Weapon,New}ModuleMenu/{Name,Description,BuffText,ScopeText,TierText}:Text",
 		"{Main,Weapon,New}ModuleMenu/Images/{Damage,Speed,Money,CriticalDamage}Module",
 		"{Main,Weapon}ModuleMenu/{Discard,AttachToWeapon}Button<Button", "{Main,Weapon}ModuleMenu/Outside<Button",
 		"WeaponModuleMenu/{Remove,Swap}Button<Button", "NewModuleMenu/{AttachToWeapon,Ok}Button<Button",
@@ -96,7 +96,7 @@ public static class SceneBuilder
 		"-AchievementsMenu:AchievementsMenu", "AchievementsMenu<Scroll", "AchievementsMenu<Popup",
 		"-SettingsMenu:SettingsMenu", "SettingsMenu<Popup", "SettingsMenu/{Sound,Music,Language}Button<Button", "SettingsMenu/{Sound,Music}Button/Off",
 		"@SettingsMenu:SettingsMenu.openButton=/SettingsButton",
-		"-ConfirmMenu:ConfirmMenu", "-ResetConfirmMenu:ResetConfirmMenu", "{Confirm,ResetConfirm}Menu<Popup",
+		"-{Confirm,ResetConfirm}Menu:{Confirm,ResetConfirm}Menu", "{Confirm,ResetConfirm}Menu<Popup",
 		"{Confirm,ResetConfirm}Menu/{Confirm,Cancel}Button<Button", "{Confirm,ResetConfirm}Menu/QuestionText:Text",
 		"ResetConfirmMenu/{RequirementText,RewardText}:Text", "ResetConfirmMenu/DoubleButton<Button",
 		"-NotificationMenu:NotificationMenu", "NotificationMenu<Popup", "NotificationMenu/OkButton<Button", "NotificationMenu/Text:Text",
@@ -107,12 +107,12 @@ public static class SceneBuilder
 		"-FeedbackMenu:FeedbackMenu", "FeedbackMenu<Popup", "FeedbackMenu/{No,Yes}Button<Button",
 		"-HelicarrierUpgradedMenu:HelicarrierUpgradedMenu", "HelicarrierUpgradedMenu<Popup", "HelicarrierUpgradedMenu/OkButton<Button",
 		"HelicarrierUpgradedMenu/HelicarrierImage:Image", "HelicarrierUpgradedMenu/DescriptionText:Text",
-		"-{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu", "{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu<Popup",
-		"BuyStarterPackMenu:BuyStarterPackMenu", "BuyEpicPackMenu:BuyEpicPackMenu", "BuyDroneBundleMenu:BuyDroneBundleMenu", "BuyDroneMenu:BuyDroneMenu",
+		"-{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu:{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu",
+		"{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu<Popup",
 		"{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu/BuyButton<Button",
 		"-DroneDetailMenu:DroneDetailMenu", "DroneDetailMenu<Popup", "{BuyDrone,DroneDetail}Menu/TitleText:TextMeshProUGUI",
 		"{BuyDrone,DroneDetail}Menu/{SpecsText,DescriptionText,DpsText}:Text", "{BuyDrone,DroneDetail}Menu/Images/{Reaper,Bombard,Piercer}Drone:Image",
-		"-EpicBeaconMenu:EpicBeaconMenu", "-StarterBeaconMenu:StarterBeaconMenu", "{Epic,Starter}BeaconMenu<Popup",
+		"-{Epic,Starter}BeaconMenu:{Epic,Starter}BeaconMenu", "{Epic,Starter}BeaconMenu<Popup",
 		"-CheatsBar:CheatsBar",
 		"CheatsBar/{SkipSector,SkipSectors,SkipWave,AddMoney,AddMoreMoney,AddPrisoners,RestartGame,Time,ClearSave,OneDay,TwoDays,Tutorial,ModulesTutorial,Fps,SkipTutorial,Ad,RemoveCheats,Fog,FreeIaps,Kills}Button<Button",
 		"GDPRDisclaimer:GDPRDiscaimer", "GDPRDisclaimer/PopUp", "GDPRDisclaimer/PopUp/{Eula,Privacy,Agree,Play,Disagree}Button<Button",
@@ -206,7 +206,6 @@ public static class SceneBuilder
 				component.GetType().GetMethod("Init", Type.EmptyTypes).Invoke(component, null);
 			}
 		}
-		Model.instance = root.GetComponentInChildren<Model>(true);
 		Model.instance.Init();
 		Model.instance.PostInit();
 		IdleSpacePurchaser.instance.PostInit();
@@ -513,7 +512,7 @@ public static class SceneBuilder
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 			{
-				if (field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || field.GetValue(target) != null)
+				if (field.IsDefined(typeof(NonSerializedAttribute), false) || !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)) || field.GetValue(target) != null)
 				{
 					continue;
 				}

@@ -63,6 +63,7 @@ public abstract class WeaponsMenu : Menu
 	{
 		GameObject panelObject = InstantiateFromPrefab(prefabName);
 		WeaponPanel panel = panelObject.GetComponent<WeaponPanel>();
+		panelObject.name = weaponType.ToString();
 		panel.Init();
 		panel.SetWeaponType(weaponType);
 		return panel;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -14,18 +13,6 @@ using Xunit;
 /// </summary>
 public class ConfigTests
 {
-	static void UseRepositoryAssets([CallerFilePath] string thisFile = "")
-	{
-		Application.dataPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", "Assets"));
-	}
-
-	static void StartGame()
-	{
-		UseRepositoryAssets();
-		string saveDir = Path.Combine(Path.GetTempPath(), "config-tests-" + Guid.NewGuid().ToString("N"));
-		Host.Start(saveDir);
-	}
-
 	static void Near(IxdeniaNumber expected, IxdeniaNumber actual)
 	{
 		double e = expected.GetFloat();
@@ -46,7 +33,7 @@ public class ConfigTests
 	[Fact]
 	public void EveryAssetLoadsWithEveryFieldAndEveryCellTheCodeReads()
 	{
-		UseRepositoryAssets();
+		Application.dataPath = Play.AssetsFolder();
 		var assets = new List<(string, UpdateableScriptableObject, Type, Type)>
 		{
 			("ModelConfiguration", ModelConfiguration.data, null, null),
@@ -196,7 +183,7 @@ public class ConfigTests
 	[Fact]
 	public void WeaponUpgradePricesAddEachLevelAndTheReassemblyCrossed()
 	{
-		StartGame();
+		Play.Start();
 		int reassemblyLevel = Model.instance.GetReassembliesModel().GetFirstReassemblyLevel();
 		IxdeniaNumber previousWeaponPrice = 0;
 		foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))
@@ -232,7 +219,7 @@ public class ConfigTests
 	[Fact]
 	public void BoughtReassembliesApplyTheEffectsWrittenInTheirCells()
 	{
-		StartGame();
+		Play.Start();
 		// The turret: no module buffs, and its overdrive factor is 1 until the field is tapped.
 		WeaponType type = WeaponType.PrimaryTurret;
 		string row = type.ToString();
@@ -279,7 +266,7 @@ public class ConfigTests
 	[Fact]
 	public void AchievementTiersAreReachedAtTheCountsOfTheirEquations()
 	{
-		StartGame();
+		Play.Start();
 		AchievementType type = AchievementType.MoneyEarned;
 		var thresholds = new List<IxdeniaNumber>();
 		for (int tier = 0; tier < ModelConfiguration.data.ACHIEVEMENT_TIERS_COUNT; tier++)

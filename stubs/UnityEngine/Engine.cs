@@ -124,14 +124,29 @@ namespace UnityEngine
 			path = path.Trim().Trim('/');
 			int slash = path.IndexOf('/');
 			string first = slash < 0 ? path : path.Substring(0, slash), rest = slash < 0 ? "" : path.Substring(slash + 1);
-			foreach (var r in roots) if (r.IsLive && r.name == first) { var t = rest.Length == 0 ? r.transform : r.transform.Find(rest); if (t != null) return t.gameObject; }
+			foreach (var r in roots) if (r.IsLive && r.name == first) { var t = Walk(r.transform, rest); if (t != null) return t.gameObject; }
 			if (rest.Length > 0 && loadedScenes.Contains(first))
 			{
 				int s2 = rest.IndexOf('/');
 				string rootName = s2 < 0 ? rest : rest.Substring(0, s2), rest2 = s2 < 0 ? "" : rest.Substring(s2 + 1);
-				foreach (var r in roots) if (r.IsLive && r.scene == first && r.name == rootName) { var t = rest2.Length == 0 ? r.transform : r.transform.Find(rest2); if (t != null) return t.gameObject; }
+				foreach (var r in roots) if (r.IsLive && r.scene == first && r.name == rootName) { var t = Walk(r.transform, rest2); if (t != null) return t.gameObject; }
 			}
 			return null;
+		}
+
+		/// <summary>Follows a child path; a name may end in "#N" to take the Nth (from 0) of the children so named.</summary>
+		static Transform Walk(Transform t, string path)
+		{
+			foreach (string part in path.Length == 0 ? new string[0] : path.Split('/'))
+			{
+				int hash = part.LastIndexOf('#'), index = 0;
+				string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out index) ? part.Substring(0, hash) : part;
+				if (hash <= 0 || name == part) index = 0;
+				Transform next = null;
+				foreach (Transform child in t) if (child.name == name && index-- == 0) { next = child; break; }
+				if ((t = next) == null) return null;
+			}
+			return t;
 		}
 
 		/// <summary>The active hierarchy under path (all scene roots if path is empty): one line per object with its texts and button state.</summary>
