@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// HUD button that opens and closes the achievements menu; its "AttentionDot" child shows while a
-/// reward waits to be collected. Tutorials unlock it with the inherited Unlock.
+/// HUD button that opens and closes the achievements menu. Tutorials unlock it with the inherited
+/// Unlock.
 /// </summary>
 public class AchievementsButton : IxdeniaButton
 {
@@ -20,20 +19,5 @@ public class AchievementsButton : IxdeniaButton
 				AchievementsMenu.instance.Show();
 			}
 		});
-	}
-
-	public void OnAchievementsChange(Dictionary<AchievementType, Achievement> achievementsByType)
-	{
-		UpdateAttentionDot();
-	}
-
-	public void OnAchievementChange(Achievement achievement)
-	{
-		UpdateAttentionDot();
-	}
-
-	void UpdateAttentionDot()
-	{
-		transform.Find("AttentionDot").gameObject.SetActive(!Model.instance.AreAllAchievementRewardsCollected());
 	}
 }

@@ -39,6 +39,7 @@ public class OverdriveBar : IxdeniaBehaviour
         {
             overdriveFactor = overdriveMaxFactor;
         }
+        Model.instance.GetWeaponsModel().UpdatePrimaryTurretTotalDamage();
     }
 
     private void RefreshBar()
@@ -62,6 +63,7 @@ public class OverdriveBar : IxdeniaBehaviour
             // Never drops below 1, the unboosted speed.
             overdriveFactor = 1f;
         }
+        Model.instance.GetWeaponsModel().UpdatePrimaryTurretTotalDamage();
         lastUpdateTime = Time.time;
     }
 

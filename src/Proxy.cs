@@ -458,11 +458,12 @@ public class Proxy : IxdeniaBehaviour
 	}
 
 	/// <summary>
-	/// The weapon menu's panel records the weapon it shows until the menu hides.
+	/// The weapon menu's panel records the weapon it shows until the menu hides (as ModuleShipGraphic
+	/// asks); the record is static, so a new game must not take it for an open menu.
 	/// </summary>
 	bool IsWeaponMenuShowing(WeaponType weaponType)
 	{
-		return SingleBoughtWeaponPanel.GetCurrentWeaponType() == weaponType;
+		return WeaponMenu.instance.IsOn() && SingleBoughtWeaponPanel.GetCurrentWeaponType() == weaponType;
 	}
 	#endregion
 
@@ -557,13 +558,17 @@ public class Proxy : IxdeniaBehaviour
 
 	/// <summary>
 	/// The ship graphic of the weapon's slot (the primary turret has none), the numbers in the
-	/// weapons menu and the weapon menu when it shows this weapon.
+	/// weapons menu with the weapon's module icons, and the weapon menu when it shows this weapon.
 	/// </summary>
 	public void OnWeaponModulesChange(WeaponModel weaponModel)
 	{
 		if (weaponModel.TYPE != WeaponType.PrimaryTurret)
 		{
 			WeaponSlotsManager.instance.ShowWeaponModules(weaponModel);
+		}
+		if (MainWeaponsMenu.instance.GetWeaponPanelsByType().ContainsKey(weaponModel.TYPE))
+		{
+			MainWeaponsMenu.instance.GetWeaponPanelsByType()[weaponModel.TYPE].GetBoughtPanel().ShowModules(weaponModel.GetModulesBySlotIndex());
 		}
 		MainWeaponsMenu.instance.UpdatePanels();
 		if (IsWeaponMenuShowing(weaponModel.TYPE))

@@ -256,7 +256,7 @@ public class WavesAndSectorsModel : IxdeniaBehaviour {
                     sectorIncreased = true;
                 } else {
                     Proxy.instance.SetNextSectorButtonInteractable(true);
-                    this.lastUnlockedSector = this.sector + 1;
+                    this.lastUnlockedSector = Math.Max(this.lastUnlockedSector, this.sector + 1);
                     Debug.Log("last unlocked sector: " + this.lastUnlockedSector);
                 }
 

@@ -1,6 +1,8 @@
 // Stands in for the device's local notification service (Unity Mobile Notifications, Android side):
-// nothing reaches a device; each call prints what is registered, scheduled or unscheduled.
+// nothing reaches a device; each call prints what is registered, scheduled or unscheduled, and the schedule is kept
+// as the device would keep it.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Unity.Notifications.Android
@@ -45,6 +47,9 @@ namespace Unity.Notifications.Android
 
 	public static class AndroidNotificationCenter
 	{
+		/// <summary>The notifications waiting to show, by id.</summary>
+		public static readonly Dictionary<int, AndroidNotification> scheduled = new Dictionary<int, AndroidNotification>();
+
 		public static void RegisterNotificationChannel(AndroidNotificationChannel channel)
 		{
 			Debug.Log("Notifications: channel " + channel.Id + " registered");
@@ -55,11 +60,13 @@ namespace Unity.Notifications.Android
 		{
 			Debug.Log("Notifications: scheduled " + id + " on " + channelId + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm:ss")
 				+ ": " + notification.Title + " / " + notification.Text);
+			scheduled[id] = notification;
 		}
 
 		public static void CancelAllScheduledNotifications()
 		{
 			Debug.Log("Notifications: all scheduled notifications unscheduled");
+			scheduled.Clear();
 		}
 	}
 }

@@ -53,8 +53,10 @@ public static class Host
 				if (go == null) return "not found: " + arg + "\n";
 				if (!go.activeInHierarchy) return "inactive: " + arg + "\n";
 				var selectable = go.GetComponentInParent<UnityEngine.UI.Selectable>();
+				// Read before the click, which may lock the button it went through.
+				bool interactable = selectable == null || selectable.IsInteractable();
 				bool handled = Engine.Click(go);
-				result = !handled ? "nothing to click at " + arg + "\n" : selectable != null && !selectable.IsInteractable() ? "not interactable: " + arg + "\n" : "";
+				result = !handled ? "nothing to click at " + arg + "\n" : !interactable ? "not interactable: " + arg + "\n" : "";
 				Engine.Frame();
 				break;
 			}
