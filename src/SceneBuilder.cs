@@ -95,6 +95,7 @@ public static class SceneBuilder
 		"-BoostsMenu:BoostsMenu,SlideUpMenuComponent", "BoostsMenu<Scroll",
 		"-AchievementsMenu:AchievementsMenu", "AchievementsMenu<Scroll", "AchievementsMenu<Popup",
 		"-SettingsMenu:SettingsMenu", "SettingsMenu<Popup", "SettingsMenu/{Sound,Music,Language}Button<Button", "SettingsMenu/{Sound,Music}Button/Off",
+		"SettingsMenu/{Sound,Music}Button/Text:LocalizationItem", "@SettingsMenu/{Sound,Music}Button/Text:LocalizationItem.key=SETTINGS_{SOUND,MUSIC}",
 		"@SettingsMenu:SettingsMenu.openButton=/SettingsButton",
 		"-{Confirm,ResetConfirm}Menu:{Confirm,ResetConfirm}Menu", "{Confirm,ResetConfirm}Menu<Popup",
 		"{Confirm,ResetConfirm}Menu/{Confirm,Cancel}Button<Button", "{Confirm,ResetConfirm}Menu/QuestionText:Text",
@@ -478,6 +479,10 @@ public static class SceneBuilder
 		if (type.IsEnum)
 		{
 			return Enum.Parse(type, value);
+		}
+		if (type == typeof(string))
+		{
+			return value;
 		}
 		float[] n = Array.ConvertAll(value.Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
 		if (type == typeof(Vector2Int))

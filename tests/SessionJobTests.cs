@@ -174,7 +174,9 @@ public class SessionJobTests
 	{
 		Play.Start();
 		Assert.StartsWith("Waves left", Text("HUD/SectorsBar/WavesText"));
-		Play.Do("click HUD/SettingsButton", "click HUD/SettingsMenu/LanguageButton", "click HUD/SettingsButton");
+		Play.Do("click HUD/SettingsButton", "click HUD/SettingsMenu/LanguageButton");
+		Assert.Equal("Música", Text("HUD/SettingsMenu/MusicButton/Text"));
+		Play.Do("click HUD/SettingsButton");
 
 		Taps(40);
 		Assert.StartsWith("Oleadas restantes", Text("HUD/SectorsBar/WavesText"));

@@ -40,10 +40,10 @@ namespace UnityEngine
 
 		// ---------- public API for the host and tests ----------
 
-		/// <summary>Drops every scene object, asset, registration, timer and coroutine; time 0.</summary>
+		/// <summary>Drops every scene object (sending OnDisable/OnDestroy, as a quit does), asset, registration, timer and coroutine; time 0.</summary>
 		public static void Reset()
 		{
-			foreach (var g in LiveObjects()) MarkDestroyed(g);
+			foreach (var r in roots.ToArray()) if (!r.isPrefabRoot && !r.destroyed) DestroyNow(r);
 			foreach (var g in assets) if (!g.destroyed) MarkDestroyed(g);
 			assets.Clear(); SceneManager.pending.Clear();
 			roots.Clear(); version++; behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLoads.Clear(); contacts.Clear(); exceptions.Clear();
