@@ -117,7 +117,7 @@ public class MainBoughtWeaponPanel : BoughtWeaponPanel
         // weapon's data.
         upgradeButton.UpdateBuyMultiplierAndForm();
 		reassembliesPanel.Init(weaponType);
-		// The character has no module label; the Find check lets panels without that child pass.
+		// The primary turret has no module label; the Find check lets panels without that child pass.
 		if (GetWeaponType() == WeaponType.PrimaryTurret && transform.Find("ModuleLabel") != null)
         {
             FindGameObject("ModuleLabel").SetActive(false);

@@ -67,7 +67,7 @@ public class SingleBoughtWeaponPanel : MainBoughtWeaponPanel
         base.SetWeaponType(weaponType);
         // Recorded after the base update so GetCurrentWeaponType reflects the type just shown.
         currentWeaponType = weaponType;
-        // The character cannot be moved, so its move button is hidden.
+        // The primary turret cannot be moved, so its move button is hidden.
         if (weaponType == WeaponType.PrimaryTurret)
         {
             GetButton("MoveButton").gameObject.SetActive(false);

@@ -230,7 +230,7 @@ public class StoreMenu : Menu
     
     public void ShowGemsSection()
     {
-        HideItems(StoreItemClass.GemPack, except2 : StoreItemClass.Tapjoy);
+        HideItems(StoreItemClass.GemPack);
         HighlightSectionButton("Gems");
     }
 

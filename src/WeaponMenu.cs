@@ -121,7 +121,7 @@ public class WeaponMenu : Menu {
   void UpdateAffordabilities() {
     if (needsToUpdateAffordabilities) {
       panel.UpdateEnabledStatus();
-      needsToUpdateAffordabilities = false;
+      needsToUpdateAffordabilities = true;
     }
   }
 

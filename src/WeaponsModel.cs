@@ -95,7 +95,7 @@ public class WeaponsModel  {
 			weaponModel.LoadKills (weaponStorable.kills);
 			weaponModel.LoadDamageDealtSinceBeginning (weaponStorable.damageDealtSinceBeginning);
 			// The primary turret gets reassemblies and damage even at level 0, but never a slot,
-			// modules or OnCreateWeapon. Other weapons at level 0 only get level and kills.
+			// modules or OnCreateWeapon. Other weapons at level 0 only get level, kills and damage dealt.
 			if (weaponType == WeaponType.PrimaryTurret) {
                 //needs to happen before damage because will apply wingman multiplier if incorrect
                 weaponModel.LoadReassemblies(weaponStorable);

@@ -172,15 +172,14 @@ public class SessionJobTests
 	[Fact]
 	public void TheLanguageSwitchChangesTheTextsShown()
 	{
-		Play.Start();
+		string folder = Play.Start();
 		Assert.StartsWith("Waves left", Text("HUD/SectorsBar/WavesText"));
 		Play.Do("click HUD/SettingsButton", "click HUD/SettingsMenu/LanguageButton");
 		Assert.Equal("Música", Text("HUD/SettingsMenu/MusicButton/Text"));
-		Play.Do("click HUD/SettingsButton");
-
-		Taps(40);
-		Assert.StartsWith("Oleadas restantes", Text("HUD/SectorsBar/WavesText"));
 		Assert.Equal(Lang.es, SavedData().language);
+
+		Play.Start(folder);
+		Assert.StartsWith("Oleadas restantes", Text("HUD/SectorsBar/WavesText"));
 		Play.NoErrors();
 	}
 
@@ -262,6 +261,7 @@ public class SessionJobTests
 		DateTime inMaxIdleTime = DateTime.Now.AddSeconds(ModelConfiguration.data.MAX_IDLE_TIME);
 		Assert.InRange(AndroidNotificationCenter.scheduled[(int)Notifications.NotificationType.MaxIdleTimeReached].FireTime, inMaxIdleTime.AddMinutes(-1), inMaxIdleTime);
 		Assert.InRange(AndroidNotificationCenter.scheduled[(int)Notifications.NotificationType.GoneForThreeDays].FireTime, DateTime.Now.AddDays(3).AddMinutes(-1), DateTime.Now.AddDays(3));
+		Assert.Equal(Localization.GetText("NOTIFICATION_TITLE_MaxIdleTimeReached"), AndroidNotificationCenter.scheduled[(int)Notifications.NotificationType.MaxIdleTimeReached].Title);
 		Play.NoErrors();
 	}
 }

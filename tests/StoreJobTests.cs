@@ -172,22 +172,12 @@ public class StoreJobTests
 	}
 
 	[Fact]
-	public void TodaysDailyGiftIsClaimed()
-	{
-		StartGame(data => data.lastQuitDateTime = DateTime.Now.AddDays(-1));
-		Assert.True(DailyGiftsMenu.instance.IsOn());
-		Do("click HUD/DailyGiftsMenu/ClaimButton", "frames 2");
-		Assert.Equal(10, Gems());
-		StorageManager.Load();
-		Assert.Equal(0, StorageManager.data.lastClaimedDailyGiftIndex);
-		Play.NoErrors();
-	}
-
-	[Fact]
 	public void DailyGiftsComeOnceADayInASevenDayCycle()
 	{
 		string folder = StartGame(data => data.lastQuitDateTime = DateTime.Now.AddDays(-1));
+		Assert.True(DailyGiftsMenu.instance.IsOn());
 		Do("click HUD/DailyGiftsMenu/ClaimButton", "frames 2");
+		Assert.Equal(10, Gems());
 		Play.Do("quit");
 		StartGame(null, folder);
 		Assert.False(DailyGiftsMenu.instance.IsOn());

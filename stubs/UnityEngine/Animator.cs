@@ -65,20 +65,16 @@ namespace UnityEngine
 		[NonSerialized] float stateTime;
 		[NonSerialized] int lastFrame = -1;
 		[NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
-		[NonSerialized] Dictionary<string, int> ints = new Dictionary<string, int>();
 		[NonSerialized] Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		[NonSerialized] HashSet<string> triggers = new HashSet<string>();
 		public float speed { get; set; } = 1f;
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { Tick(); return new AnimatorStateInfo { stateName = state, time = stateTime }; }
 		public void SetTrigger(string name) { Tick(); triggers.Add(name); Check(); }
-		public void ResetTrigger(string name) => triggers.Remove(name);
 		public void SetBool(string name, bool value) { Tick(); bools[name] = value; Check(); }
 		public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) => ints.TryGetValue(name, out int v) ? v : 0;
 		public void Play(string stateName) { Tick(); Enter(stateName); }
 		public void Play(string stateName, int layer) => Play(stateName);
 		public void Play(string stateName, int layer, float normalizedTime) => Play(stateName);

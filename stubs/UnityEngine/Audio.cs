@@ -22,7 +22,6 @@ namespace UnityEngine
 		public void Stop() => playing = false;
 		public void Pause() => playing = false;
 		public void UnPause() => playing = clip != null;
-		public void PlayOneShot(AudioClip c) { }
 	}
 }
 

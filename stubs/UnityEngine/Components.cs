@@ -55,11 +55,9 @@ namespace UnityEngine
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-		public int GetSiblingIndex() => parentTr == null ? Engine.RootIndex(go) : parentTr.children.IndexOf(this);
 		public void SetSiblingIndex(int i) { Engine.version++; if (parentTr == null) return; parentTr.children.Remove(this); parentTr.children.Insert(Math.Max(0, Math.Min(i, parentTr.children.Count)), this); }
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
 		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentTr) if (t == p) return true; return false; }
 
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
@@ -125,7 +123,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) => Find(n);
 
 		internal void CopyFrom(Transform o)
 		{
@@ -148,7 +145,6 @@ namespace UnityEngine
 		public Vector2 offsetMin { get; set; }
 		public Vector2 offsetMax { get; set; }
 		public Rect rect => new Rect(-m_sizeDelta.x * m_pivot.x, -m_sizeDelta.y * m_pivot.y, m_sizeDelta.x, m_sizeDelta.y);
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) { if (axis == Axis.Horizontal) m_sizeDelta.x = size; else m_sizeDelta.y = size; }
 		public enum Axis { Horizontal = 0, Vertical = 1 }
 		public void GetWorldCorners(Vector3[] corners)
 		{

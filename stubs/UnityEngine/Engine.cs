@@ -50,6 +50,8 @@ namespace UnityEngine
 			loadedScenes.Clear(); currentScene = null; activeScene = null;
 			frameCount = 0; now = 0; inFrame = false; tapTarget = null; pointerTarget = null;
 			Input.Clear();
+			// The same random draws each run, so a run of commands repeats.
+			Random.InitState(0);
 			resetHooks?.Invoke();
 		}
 

@@ -92,6 +92,5 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) => Engine.FindByName(name);
 		public static GameObject FindGameObjectWithTag(string tag) { foreach (var g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) return g; return null; }
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 	}
 }

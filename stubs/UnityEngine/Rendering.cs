@@ -17,8 +17,6 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		/// <summary>Screen points are world x/y: the ray starts at the camera's depth and looks along +z.</summary>
 		public Ray ScreenPointToRay(Vector3 pos) => new Ray(new Vector3(pos.x, pos.y, transform.position.z), Vector3.forward);
-		public Vector3 WorldToScreenPoint(Vector3 p) => p;
-		public Vector3 ScreenToWorldPoint(Vector3 p) => p;
 	}
 
 	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
@@ -95,8 +93,6 @@ namespace UnityEngine
 		public void Stop(bool withChildren) => playing = false;
 		public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) => playing = false;
 		public void Clear() { }
-		public int GetParticles(Particle[] particles) => 0;
-		public void SetParticles(Particle[] particles, int size) { }
 		public int particleCount => 0;
 	}
 

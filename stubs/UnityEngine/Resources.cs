@@ -62,6 +62,5 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { var r = new List<T>(); foreach (var o in FindObjectsOfTypeAll(typeof(T))) r.Add((T)o); return r.ToArray(); }
-		public static void UnloadUnusedAssets() { }
 	}
 }

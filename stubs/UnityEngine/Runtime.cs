@@ -90,11 +90,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition => touches.Count > 0 ? (Vector3)touches[0].position : Vector3.zero;
 		public static bool GetMouseButton(int button) => button == 0 && touches.Count > 0;
 		public static bool GetMouseButtonDown(int button) => button == 0 && touches.Count > 0 && touches[0].phase == TouchPhase.Began;
-		public static bool GetMouseButtonUp(int button) => false;
 		public static float GetAxis(string axisName) => 0f;
-		public static bool GetKeyDown(KeyCode key) => false;
-		public static bool GetKey(KeyCode key) => false;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 }

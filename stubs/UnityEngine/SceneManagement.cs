@@ -31,6 +31,5 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 		public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		public static Scene GetActiveScene() => new Scene { name = Engine.activeScene };
 	}
 }
