@@ -566,9 +566,10 @@ public class Proxy : IxdeniaBehaviour
 		{
 			WeaponSlotsManager.instance.ShowWeaponModules(weaponModel);
 		}
-		if (MainWeaponsMenu.instance.GetWeaponPanelsByType().ContainsKey(weaponModel.TYPE))
+		WeaponPanel panel;
+		if (MainWeaponsMenu.instance.GetWeaponPanelsByType().TryGetValue(weaponModel.TYPE, out panel))
 		{
-			MainWeaponsMenu.instance.GetWeaponPanelsByType()[weaponModel.TYPE].GetBoughtPanel().ShowModules(weaponModel.GetModulesBySlotIndex());
+			panel.GetBoughtPanel().ShowModules(weaponModel.GetModulesBySlotIndex());
 		}
 		MainWeaponsMenu.instance.UpdatePanels();
 		if (IsWeaponMenuShowing(weaponModel.TYPE))
@@ -859,7 +860,7 @@ public class Proxy : IxdeniaBehaviour
 
 	/// <summary>
 	/// The store model grants gems, packs and ad removal; a bought drone (or the whole bundle) is
-	/// also launched into the field.
+	/// also launched into the field, as DroneManager launches the bought ones at load.
 	/// </summary>
 	public void BuyStoreItem(StoreItemType type)
 	{
@@ -872,19 +873,12 @@ public class Proxy : IxdeniaBehaviour
 		else if (type == StoreItemType.DroneBundle)
 		{
 			Model.instance.GetStoreModel().MarkAllDroneItemsAsPurchased();
-			foreach (DroneType droneType in IxdeniaUtils.GetEnumList<DroneType>())
+		}
+		foreach (DroneType droneType in IxdeniaUtils.GetEnumList<DroneType>())
+		{
+			if (StorageManager.data.isStoreItemBought[StoreModel.GetDroneStoreItemType(droneType)])
 			{
 				LaunchDroneIfNotFlying(droneType);
-			}
-		}
-		else
-		{
-			foreach (DroneType droneType in IxdeniaUtils.GetEnumList<DroneType>())
-			{
-				if (StoreModel.GetDroneStoreItemType(droneType) == type)
-				{
-					LaunchDroneIfNotFlying(droneType);
-				}
 			}
 		}
 	}
