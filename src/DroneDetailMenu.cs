@@ -28,11 +28,10 @@ public class DroneDetailMenu : Menu
 	public static string GetDpsText(DroneType droneType)
 	{
 		IxdeniaNumber droneDps = Proxy.instance.GetDroneDps(droneType);
-		// totalDps is computed but the text uses a fixed 20 percent.
 		IxdeniaNumber totalDps = Proxy.instance.GetTotalDps() + Proxy.instance.GetEstimatedTurretDps();
 		Dictionary<string, string> replacements = new Dictionary<string, string>();
 		replacements["DPS"] = droneDps.ToFormattedString();
-        replacements["PERCENT"] = 20 + "";
+        replacements["PERCENT"] = (droneDps / totalDps * 100).ToFormattedString();
 		return Localization.GetText("DRONE_DPS_TEXT", replacements);
 	}
 

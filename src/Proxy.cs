@@ -121,6 +121,7 @@ public class Proxy : IxdeniaBehaviour
 
 		MainWeaponsMenu.instance.PrestigeReset();
 		FeedbackMenu.instance.PrestigeReset();
+		Model.instance.GetWeaponsModel().OnTotalDpsChange();
 	}
 
 	public void OnReassembliesReset()
@@ -376,6 +377,7 @@ public class Proxy : IxdeniaBehaviour
 	public void OnTotalDpsChange(IxdeniaNumber totalDps)
 	{
 		TotalDPSBar.instance.SetValue(totalDps);
+		Model.instance.GetAchievementsModel().NewHighestValueCandidate(AchievementType.TotalDps, totalDps);
 
 		if (DroneManager.instance != null && DroneManager.instance.GetDrones() != null)
 		{
@@ -575,6 +577,7 @@ public class Proxy : IxdeniaBehaviour
 		if (IsWeaponMenuShowing(weaponModel.TYPE))
 		{
 			WeaponMenu.instance.ShowWeaponModules(weaponModel);
+			WeaponMenu.instance.UpdateWeaponNumbers();
 		}
 	}
 
@@ -730,6 +733,7 @@ public class Proxy : IxdeniaBehaviour
 			AudioManager.PlaySound(SoundEffectName.boss_defeated);
 		}
 		Model.instance.EnemyDeath(enemy, killerWeaponType, isDrone);
+		Model.instance.GetAchievementsModel().IncreaseCountInt(AchievementType.EnemiesDestroyed, 1);
 	}
 
 	public void KillAllEnemies()
@@ -1030,6 +1034,7 @@ public class Proxy : IxdeniaBehaviour
 	public void OnBoostActivationChange(BoostType boostType, bool activated)
 	{
 		BoostsMenu.instance.OnBoostActivationChange(boostType, activated);
+		Model.instance.GetWeaponsModel().OnTotalDpsChange();
 	}
 
 	public void OnAchievementsChange(Dictionary<AchievementType, Achievement> achievementsByType)

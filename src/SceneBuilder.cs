@@ -63,7 +63,7 @@ public static class SceneBuilder
 		"Map:Map", "Map/You",
 		"MenusBar:MenusBar", "MenusBar/{Boosts,Store,MainWeapons,Modules,FreedomFighters}Button:IxdeniaButton",
 		"MenusBar/MainWeaponsButton/AttentionDot:%WeaponsAttentionDot",
-		"AchievementsButton:AchievementsButton", "SettingsButton:IxdeniaButton", "CheatsButton:CheatsButton,IxdeniaButton",
+		"AchievementsButton:AchievementsButton", "@AchievementsButton:AchievementsButton.interactable=false", "SettingsButton:IxdeniaButton", "CheatsButton:CheatsButton,IxdeniaButton",
 		"FPSDisplay:FPSDisplay,Text",
 		"SpecialButton:SpecialButton,IxdeniaButton", "VideoAdButton:VideoAdButton,IxdeniaButton",
 		"TutorialArrows:TutorialArrows",
@@ -86,16 +86,17 @@ public static class SceneBuilder
 		"-{Main,Weapon,New}ModuleMenu:{Main,Weapon,New}ModuleMenu",
 		"{Main,Weapon,New}ModuleMenu/{Name,Description,BuffText,ScopeText,TierText}:Text",
 		"{Main,Weapon,New}ModuleMenu/Images/{Damage,Speed,Money,CriticalDamage}Module",
-		"{Main,Weapon}ModuleMenu/{Discard,AttachToWeapon}Button<Button", "{Main,Weapon}ModuleMenu/Outside<Button",
+		"{Main,Weapon}ModuleMenu/DiscardButton<Button", "MainModuleMenu/AttachToWeaponButton<Button", "{Main,Weapon}ModuleMenu/Outside<Button",
 		"WeaponModuleMenu/{Remove,Swap}Button<Button", "NewModuleMenu/{AttachToWeapon,Ok}Button<Button",
-		"-ModuleCombiningMenu:ModuleCombiningMenu", "ModuleCombiningMenu<Popup", "ModuleCombiningMenu/CombineButton<Button",
+		"-ModuleCombiningMenu:ModuleCombiningMenu", "ModuleCombiningMenu<Popup", "ModuleCombiningMenu/CombineButton<Button", "@ModuleCombiningMenu/CombineButton:IxdeniaButton.interactable=false",
 		"ModuleCombiningMenu/Slot{1..3}:ModuleCombiningSlot,IxdeniaButton", "ModuleCombiningMenu/Slot{1..3}/ModuleView<ModuleView",
 		"ModuleCombiningMenu/Slot{1..3}/ModuleView/Image:Image",
 		"-FreedomFightersMenu:FreedomFightersMenu,SlideUpMenuComponent", "FreedomFightersMenu<Scroll", "FreedomFightersMenu/PrestigeButton<Button",
 		"-BoostsMenu:BoostsMenu,SlideUpMenuComponent", "BoostsMenu<Scroll",
 		"-AchievementsMenu:AchievementsMenu", "AchievementsMenu<Scroll", "AchievementsMenu<Popup",
 		"-SettingsMenu:SettingsMenu", "SettingsMenu<Popup", "SettingsMenu/{Sound,Music,Language}Button<Button", "SettingsMenu/{Sound,Music}Button/Off",
-		"SettingsMenu/{Sound,Music}Button/Text:LocalizationItem", "@SettingsMenu/{Sound,Music}Button/Text:LocalizationItem.key=SETTINGS_{SOUND,MUSIC}",
+		"SettingsMenu/{Sound,Music}Button/Text:LocalizationItem", "@SettingsMenu/SoundButton/Text:LocalizationItem.key=SETTINGS_SOUND",
+		"@SettingsMenu/MusicButton/Text:LocalizationItem.key=SETTINGS_MUSIC",
 		"@SettingsMenu:SettingsMenu.openButton=/SettingsButton",
 		"-{Confirm,ResetConfirm}Menu:{Confirm,ResetConfirm}Menu", "{Confirm,ResetConfirm}Menu<Popup",
 		"{Confirm,ResetConfirm}Menu/{Confirm,Cancel}Button<Button", "{Confirm,ResetConfirm}Menu/QuestionText:Text",
@@ -105,7 +106,7 @@ public static class SceneBuilder
 		"DailyGiftsMenu/FirstRow/Gift{0..3}<Gift", "DailyGiftsMenu/SecondRow/Gift{4..6}<Gift",
 		"-WelcomeBackMenu:WelcomeBackMenu", "WelcomeBackMenu<Popup", "WelcomeBackMenu/AdsEnabledParts/{WatchAd,Collect,DisableAds}Button<Button",
 		"WelcomeBackMenu/AdsDisabledParts/CollectX2Button<Button", "WelcomeBackMenu/CommonParts/{TimeOfflineText,YouTraveledText,EarningsText}:Text",
-		"-FeedbackMenu:FeedbackMenu", "FeedbackMenu<Popup", "FeedbackMenu/{No,Yes}Button<Button",
+		"-FeedbackMenu:FeedbackMenu", "FeedbackMenu/DarkOutside:DarkOutside", "FeedbackMenu/{No,Yes}Button<Button",
 		"-HelicarrierUpgradedMenu:HelicarrierUpgradedMenu", "HelicarrierUpgradedMenu<Popup", "HelicarrierUpgradedMenu/OkButton<Button",
 		"HelicarrierUpgradedMenu/HelicarrierImage:Image", "HelicarrierUpgradedMenu/DescriptionText:Text",
 		"-{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu:{BuyStarterPack,BuyEpicPack,BuyDroneBundle,BuyDrone}Menu",
@@ -483,6 +484,10 @@ public static class SceneBuilder
 		if (type == typeof(string))
 		{
 			return value;
+		}
+		if (type == typeof(bool))
+		{
+			return bool.Parse(value);
 		}
 		float[] n = Array.ConvertAll(value.Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
 		if (type == typeof(Vector2Int))

@@ -27,6 +27,7 @@ public abstract class StoreItemPanel : IxdeniaBehaviour
     protected void FetchTexts()
     {
         buyButtonText = Find("BuyButton/Text").GetComponent<Text>();
+        AddButtonClickListener("BuyButton", OnBuyButtonClick);
         nameText = Find("NameText").GetComponent<TMPro.TextMeshProUGUI>(); 
         // Description is optional; TextMeshPro is tried first, then the legacy Text.
         if (transform.Find("DescriptionText") != null)
@@ -118,9 +119,6 @@ public abstract class StoreItemPanel : IxdeniaBehaviour
                 discount.transform.Find("Text").GetComponent<Text>().text = "-" + item.DISCOUNT + "%";
             }
         }
-
-        // Adds a click listener each time SetInfo runs.
-        AddButtonClickListener("BuyButton", OnBuyButtonClick);
 	}
 
 	public void OnBuyButtonClick()

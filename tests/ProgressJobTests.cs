@@ -59,6 +59,7 @@ public class ProgressJobTests
 		Assert.Equal(1, Model.instance.GetSector());
 		Assert.Contains("\"Zone 1\"", Play.Do("show HUD/SectorsBar/SectorText"));
 		Assert.Equal(0, MachineGun().GetLevel());
+		Assert.Contains("\"DPS: 0\"", Play.Do("show HUD/TotalDPSBar"));
 		Assert.Equal(ModuleBuff.Damage, Assert.Single(StorageManager.data.modules).BUFF);
 		Play.NoErrors();
 	}
@@ -145,7 +146,9 @@ public class ProgressJobTests
 	{
 		StartAt(5, data => data.modules.AddRange(new[] { NewModule(ModuleBuff.Money, 2), NewModule(ModuleBuff.Money, 2), NewModule(ModuleBuff.Money, 2) }));
 		string item = ItemPath("SlideUpPanel/ModulesMenu", ModuleBuff.Money);
-		Play.Do("click HUD/MenusBar/ModulesButton", "wait 1", "click HUD/SlideUpPanel/ModulesMenu/CombineButton", "click " + item, "click " + item, "click " + item);
+		Play.Do("click HUD/MenusBar/ModulesButton", "wait 1", "click HUD/SlideUpPanel/ModulesMenu/CombineButton", "click " + item);
+		Assert.StartsWith("not interactable", Play.Do("click HUD/ModuleCombiningMenu/CombineButton"));
+		Play.Do("click " + item, "click " + item);
 		Play.Do("click HUD/ModuleCombiningMenu/CombineButton");
 
 		Module module = Assert.Single(StorageManager.data.modules);

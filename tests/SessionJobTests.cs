@@ -107,6 +107,7 @@ public class SessionJobTests
 		Play.Start();
 		Assert.Equal(Localization.GetText("FIRST_TUTORIAL_TAP"), Text("HUD/TutorialSign/Text"));
 		Assert.False(Interactable("HUD/MenusBar/MainWeaponsButton"));
+		Assert.False(Interactable("HUD/AchievementsButton"));
 
 		Taps(150);
 		Assert.Equal(Localization.GetText("FIRST_TUTORIAL_BUY"), Text("HUD/TutorialSign/Text"));
@@ -117,24 +118,30 @@ public class SessionJobTests
 		Assert.Equal(Localization.GetText("FIRST_TUTORIAL_DONE"), Text("HUD/TutorialSign/Text"));
 		Assert.Equal(TutorialStorageState.WaitingToUnlockModules, SavedData().tutorialState);
 		Assert.True(Interactable("HUD/MenusBar/MainWeaponsButton"));
+		Assert.True(Interactable("HUD/AchievementsButton"));
 		Play.NoErrors();
 	}
 
 	[Fact]
 	public void ModulesTutorialAttachesAFreeModuleToAWeapon()
 	{
-		Play.Start(Saved(data => data.tutorialState = TutorialStorageState.DoingModulesTutorial));
+		Play.Start(Saved(data => { data.tutorialState = TutorialStorageState.DoingModulesTutorial; data.gems = 100; }));
 		const string PANEL = "HUD/SlideUpPanel/";
-		Play.Do("wait 1", "click HUD/MenusBar/ModulesButton", "wait 1", "click " + PANEL + "ModulesMenu/BuyButton", "wait 1",
-			"click " + PANEL + "ModulesStoreMenu/ScrollView/ScrollContent/ModuleItemPanel(Clone)/BuyButton", "wait 1",
-			"click HUD/NewModuleMenu/OkButton", "wait 1", "click HUD/MenusBar/ModulesButton", "wait 1");
+		string[] buy = { "click HUD/MenusBar/ModulesButton", "wait 1", "click " + PANEL + "ModulesMenu/BuyButton", "wait 1",
+			"click " + PANEL + "ModulesStoreMenu/ScrollView/ScrollContent/ModuleItemPanel(Clone)/BuyButton", "wait 1" };
+		Play.Do(buy);
+		Play.Do("click HUD/NewModuleMenu/OkButton", "wait 1", "click HUD/MenusBar/ModulesButton", "wait 1");
 		Engine.Click(Engine.Find(PANEL + "ModulesMenu").GetComponentInChildren<ModuleItem>().gameObject);
 		Play.Do("wait 1", "click HUD/MainModuleMenu/AttachToWeaponButton", "wait 1", "tap HelicarrierLevel1(Clone)/WeaponSlots/WeaponSlot (0)", "wait 1");
 
 		StorageData saved = SavedData();
 		Assert.Equal(TutorialStorageState.WaitingToUnlockPrestige, saved.tutorialState);
-		Assert.Equal(0, saved.gems);
+		Assert.Equal(100, saved.gems);
 		Assert.Single(Model.instance.GetWeaponModel(WeaponType.MachineGun).GetModules(), module => module != null);
+		// After the tutorial a small module takes its price once.
+		Play.Do(buy);
+		Assert.Equal(75, StorageManager.data.gems);
+		Assert.Single(StorageManager.data.modules);
 		Play.NoErrors();
 	}
 
@@ -176,6 +183,7 @@ public class SessionJobTests
 		Assert.StartsWith("Waves left", Text("HUD/SectorsBar/WavesText"));
 		Play.Do("click HUD/SettingsButton", "click HUD/SettingsMenu/LanguageButton");
 		Assert.Equal("Música", Text("HUD/SettingsMenu/MusicButton/Text"));
+		Assert.Equal("Sonido", Text("HUD/SettingsMenu/SoundButton/Text"));
 		Assert.Equal(Lang.es, SavedData().language);
 
 		Play.Start(folder);
@@ -195,6 +203,7 @@ public class SessionJobTests
 
 		Play.Do("click HUD/SectorsBar/NextButton", "wait 1");
 		Assert.True(Shown("HUD/FeedbackMenu"));
+		Assert.Null(Engine.Find("HUD/FeedbackMenu/ExitButton"));
 		Play.Do("click HUD/FeedbackMenu/YesButton");
 		Assert.False(Shown("HUD/FeedbackMenu"));
 		StorageData saved = SavedData();

@@ -41,6 +41,11 @@ public class StoreJobTests
 		return Model.instance.GetStoreModel().GetGems();
 	}
 
+	static void PlaceMachineGun(StorageData data)
+	{
+		data.weaponStorablesByType[WeaponType.MachineGun] = new WeaponStorable(10, WeaponModel.GetEmptyModulesBySlotIndex(), "WeaponSlot (0)", false, 0, 0);
+	}
+
 	/// <summary>What a paid answer of the billing would call: the panel's purchase callback.</summary>
 	static void GrantPurchase(string panel, StoreItemType type)
 	{
@@ -149,10 +154,12 @@ public class StoreJobTests
 	public void AGemBoostRunsForItsTimeAndIsRefusedWithoutGems()
 	{
 		int price = ModelConfiguration.data.BOOST_PRICE_FiringSquad;
-		StartGame(data => data.gems = price + 10);
+		StartGame(data => { data.gems = price + 10; PlaceMachineGun(data); });
 		const string ROWS = "HUD/SlideUpPanel/BoostsMenu/ScrollView/ScrollContent/";
+		string totalDps = Play.Do("show HUD/TotalDPSBar");
 		Do("click HUD/MenusBar/BoostsButton", "wait 1", "click " + ROWS + "FiringSquad/BuyButton", "frames 2");
 		Assert.Equal(10, Gems());
+		Assert.NotEqual(totalDps, Play.Do("show HUD/TotalDPSBar"));
 		Assert.Equal(ModelConfiguration.data.BOOST_FACTOR_FiringSquad, Model.instance.GetBoostsModel().GetFireRateFactor());
 		Assert.Contains("ActiveText \"60:00\"", Play.Do("show " + ROWS + "FiringSquad"));
 		Do("wait 2");
@@ -168,6 +175,7 @@ public class StoreJobTests
 		Do("resume", "frames 2");
 		Assert.False(Model.instance.IsBoostActivated(BoostType.FiringSquad));
 		Assert.Equal(1f, Model.instance.GetBoostsModel().GetFireRateFactor());
+		Assert.Equal(totalDps, Play.Do("show HUD/TotalDPSBar"));
 		Play.NoErrors();
 	}
 
@@ -197,10 +205,15 @@ public class StoreJobTests
 	[Fact]
 	public void AReachedAchievementTierPaysItsGemsOnce()
 	{
-		StartGame();
+		StartGame(PlaceMachineGun);
 		Model.instance.AddMoney(new IxdeniaNumber(10000));
 		const string ROW = "HUD/AchievementsMenu/ScrollView/ScrollContent/MoneyEarned";
-		Do("click HUD/AchievementsButton", "frames 2");
+		Do("wait 10", "click HUD/AchievementsButton", "frames 2");
+		// Each kill counts; the total DPS counts its highest value.
+		int kills = Model.instance.GetWeaponModel(WeaponType.MachineGun).GetKills() + Model.instance.GetWeaponModel(WeaponType.PrimaryTurret).GetKills();
+		Assert.Contains("CountText \"" + kills + "/100\"", Play.Do("show HUD/AchievementsMenu/ScrollView/ScrollContent/EnemiesDestroyed"));
+		string totalDps = Play.Do("show HUD/TotalDPSBar").Split("DPS: ")[1].TrimEnd().TrimEnd('"');
+		Assert.Contains("CountText \"" + totalDps + "/1K\"", Play.Do("show HUD/AchievementsMenu/ScrollView/ScrollContent/TotalDps"));
 		Assert.Contains("TierText \"1/6\"", Play.Do("show " + ROW));
 		Do("click " + ROW + "/CollectButton", "frames 2");
 		Assert.Equal(5, Gems());
