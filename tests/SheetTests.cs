@@ -73,15 +73,14 @@ public class SheetTests : IDisposable
 	[Fact]
 	public void ValuesSetFieldsByTypeAndSkipHeaderIncompleteRowsAndUnknownKeys()
 	{
-		FieldConfigurationData asset = ScriptableObject.CreateInstance<FieldConfigurationData>();
-		Resources.Register("FieldConfiguration", asset);
-		string log = Read<ConfigurationUpdateValues>("FieldConfiguration",
-			"KEY,TYPE,VALUE\nTEST_INT,int,42\nTEST_FLOAT,float,2.5\nTEST_STRING,string,\"Hi, \"\"you\"\"\nthere\"\nNOT_IN_CODE,int,3\nTEST_INT,int,\n",
+		Application.dataPath = Play.AssetsFolder();
+		ModelConfigurationData asset = ModelConfiguration.data;
+		string log = Read<ConfigurationUpdateValues>("ModelConfiguration",
+			"KEY,TYPE,VALUE\nINITIAL_MONEY,int,42\nREASSEMBLE_PRICE_FACTOR,float,2.5\nENABLE_TUTORIALS,string,\"Hi, \"\"you\"\"\nthere\"\nNOT_IN_CODE,int,3\nINITIAL_MONEY,int,\n",
 			r => r.createAsset = false);
-		Assert.Same(asset, Resources.Load<FieldConfigurationData>("FieldConfiguration"));
-		Assert.Equal(42, asset.TEST_INT);
-		Assert.Equal(2.5f, asset.TEST_FLOAT);
-		Assert.Equal("Hi, \"you\"\nthere", asset.TEST_STRING);
+		Assert.Equal(42, asset.INITIAL_MONEY);
+		Assert.Equal(2.5f, asset.REASSEMBLE_PRICE_FACTOR);
+		Assert.Equal("Hi, \"you\"\nthere", asset.ENABLE_TUTORIALS);
 		Assert.Equal("keyConfigurationUpdateValues", asset.gSheetKey);
 		Assert.Contains("Configuration variable is in spreadsheet but not in code: NOT_IN_CODE", log);
 	}
@@ -89,8 +88,8 @@ public class SheetTests : IDisposable
 	[Fact]
 	public void TableValuesAreStoredRowMajorWithoutHeaderAndKeyColumn()
 	{
-		ModuleChancesConfigurationData asset = ScriptableObject.CreateInstance<ModuleChancesConfigurationData>();
-		Resources.Register("ModuleChancesConfiguration", asset);
+		Application.dataPath = Play.AssetsFolder();
+		ModuleChancesConfigurationData asset = ModuleChancesConfiguration.data;
 		Read<ConfigurationTableUpdateValues>("ModuleChancesConfiguration", "ROW,A,B\nFIRST,1,\"2,5\"\nSECOND,,4\n", r => r.createAsset = false);
 		Assert.Equal(new List<string> { "1", "2,5", null, "4" }, asset.values);
 	}
