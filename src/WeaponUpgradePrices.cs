@@ -37,15 +37,14 @@ public class WeaponUpgradePrices {
 	 * basically return 1 if the weapon cost exceeds coins available
 	*/
 	public int CalculateMaxAfforableBuyMultiplier_Precalculated( int menuMultiplier, int currentLevel ) {
-		// Walks up one level at a time and stops at the first running total the player's money
-		// cannot cover, filling the cache lazily as it goes.
+		// Walks up one level at a time and stops at the first cost from the current level the
+		// player's money cannot cover, filling the cache lazily as it goes.
 		for ( int destinationLevel = currentLevel; destinationLevel < currentLevel + menuMultiplier; destinationLevel++ ) {
 			if ( sumsOfUpgradePrices.Count < destinationLevel + 1 ) {
 				PrecalculateSumOfUpgradePrices( destinationLevel + 1 );
 			}
-			// This compares a running total against the money, not the cost from the current
-			// level, because entry 0 is not zero.
-			if ( sumsOfUpgradePrices[destinationLevel] > Model.instance.GetMoney() ) {
+			// From level 0 the running total itself is the cost, as entry 0 is the buying price.
+			if ( sumsOfUpgradePrices[destinationLevel] - ( currentLevel > 0 ? sumsOfUpgradePrices[currentLevel - 1] : 0 ) > Model.instance.GetMoney() ) {
 				int maxDestinationLevelYouCanAfford = destinationLevel;
 				int purchaseAmount = maxDestinationLevelYouCanAfford - currentLevel;
 				if ( purchaseAmount == 0 ) {
