@@ -319,9 +319,10 @@ public class WeaponModel {
 
         int buyMultiplier = CalculateMaxAfforableBuyMultiplier(isIndividual);
 
-        // A reassembly price replaces the normal price only when a single level is being bought;
-        // for larger multipliers the sum of the level prices is shown.
-        if(buyMultiplier == 1 && Model.instance.GetReassembliesModel().IsAtReassemblyLevel(TYPE, GetLevel())) {
+        // A reassembly price replaces the normal price only when a single level is being bought
+        // and the reassembly is not bought yet; for larger multipliers the sum of the level prices
+        // is shown.
+        if(buyMultiplier == 1 && Model.instance.IsReassemblyBuyable(TYPE)) {
             price = upgradePrices.CalculateReassemblyPrice(GetLevel());
         } else {
             // This is the sum of the prices from the current level up to level + buyMultiplier,
@@ -394,6 +395,7 @@ public class WeaponModel {
         } else {
             level = 0; // disabled at the beginning
         }
+        upgradePrices.RecalculateSumOfUpgradePrices(level);
     }
 
     public IxdeniaNumber GetTotalDamage() {
@@ -575,6 +577,7 @@ public class WeaponModel {
             if(buyMultiplier == 1) {
                 if(Model.instance.IsReassemblyBuyable(TYPE)) {
                     Model.instance.GetReassembliesModel().ReassembleWeapon(TYPE);
+                    upgradePrices.RecalculateSumOfUpgradePrices(level);
                     AudioManager.PlaySound(SoundEffectName.upgrade_weapon);
                     AudioManager.PlaySound(SoundEffectName.reassemble_weapon);
                 } else {
@@ -587,6 +590,7 @@ public class WeaponModel {
                 // A multi-level buy passes every reassembly level below the new level, so all of
                 // them are marked as bought.
                 Model.instance.GetReassembliesModel().BuyAllReassembliesUpTo(TYPE, level - 1);
+                upgradePrices.RecalculateSumOfUpgradePrices(level);
                 AudioManager.PlaySound(SoundEffectName.upgrade_weapon);
             }
         }
@@ -712,6 +716,7 @@ public class WeaponModel {
         }
 
         Model.instance.GetReassembliesModel().SetAllReassembliesBoughtUpTo(TYPE, bothLevels);
+        upgradePrices.RecalculateSumOfUpgradePrices(level);
     }
 
     public Module RemoveModule (int slotIndex)

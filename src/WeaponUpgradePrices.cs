@@ -62,9 +62,9 @@ public class WeaponUpgradePrices {
 
 	private IxdeniaNumber CalculatePriceOfOneUpgradeIncludingReassembly( int originLevel ) {
 		IxdeniaNumber upgradeCost = CalculateUpgradePrice( originLevel );
-		// A level that is a reassembly point adds the reassembly price on top, whether or not it
-		// has already been bought.
-		if ( Model.instance.GetReassembliesModel( ).IsAtReassemblyLevel( TYPE, originLevel ) ) {
+		// A level that is a reassembly point adds the reassembly price on top until it is bought.
+		if ( Model.instance.GetReassembliesModel( ).IsAtReassemblyLevel( TYPE, originLevel )
+			&& !Model.instance.GetReassembliesModel( ).IsReassemblyBought( TYPE, originLevel ) ) {
 			IxdeniaNumber reassemblyPrice = CalculateReassemblyPrice( originLevel );
 			upgradeCost += reassemblyPrice;
 		}
@@ -121,8 +121,8 @@ public class WeaponUpgradePrices {
 	}
 
 	/// <summary>
-	/// Computed without the cache and, unlike the cached path, it skips reassemblies that are
-	/// already bought.
+	/// Computed without the cache; like the cached path, it skips reassemblies that are already
+	/// bought.
 	/// </summary>
 	public IxdeniaNumber CalculateSumOfUpgradePrices( int firstOriginLevel, int lastDestinationLevel ) {
 		IxdeniaNumber sum = (IxdeniaNumber)0f;
