@@ -471,10 +471,16 @@ public class ReassembliesModel
 
     /// <summary>
     /// Slot count comes from the summed module slot values, rounded down; 0 before the first stage.
+    /// An unbought stage falls back to the stage reached one level lower, as in Operate.
     /// </summary>
     public int GetLastUnlockedModuleSlotIndex(WeaponType weaponType, int weaponLevel)
     {
         Reassembly reassembly = GetReassembly(weaponType, weaponLevel);
+
+        if (reassembly != null && !reassembly.IsBought())
+        {
+            reassembly = GetReassembly(weaponType, weaponLevel - 1);
+        }
 
         if (reassembly == null)
         {

@@ -217,6 +217,42 @@ public class ConfigTests
 	}
 
 	[Fact]
+	public void UpgradesCostFromTheCurrentLevelAndAReassemblyIsPaidOnceBeforeItsModuleSlotOpens()
+	{
+		Play.Start();
+		WeaponType type = WeaponType.PrimaryTurret;
+		WeaponModel weapon = Model.instance.GetWeaponModel(type);
+		var prices = new WeaponUpgradePrices(type);
+		int level = Model.instance.GetReassembliesModel().GetFirstReassemblyLevel();
+
+		// x10 offers the levels the money buys from the current level.
+		weapon.LoadLevel(level - 3);
+		weapon.ChangeIndividualBuyMultiplier(10);
+		Model.instance.SetPostOfflineMoney(prices.CalculateSumOfUpgradePrices(level - 3, level - 1) * 1.001f);
+		Assert.Equal(2, weapon.CalculateMaxAfforableBuyMultiplier(true));
+
+		// At its level the reassembly is paid once; the next level costs its own price.
+		weapon.LoadLevel(level);
+		weapon.ChangeIndividualBuyMultiplier(1);
+		IxdeniaNumber money = prices.CalculateReassemblyPrice(level) + prices.CalculateUpgradePrice(level);
+		Model.instance.SetPostOfflineMoney(money * 1.001f);
+		Proxy.instance.UpgradeOrReassembleWeaponIfEnoughMoney(type, true);
+		Near(prices.CalculateUpgradePrice(level), weapon.CalculateNextUpgradePrice(true));
+		Proxy.instance.UpgradeOrReassembleWeaponIfEnoughMoney(type, true);
+		Assert.Equal(level + 1, weapon.GetLevel());
+		Near(money * 0.001f, Model.instance.GetMoney());
+
+		// The third stage ("SLT+1") opens module slot 1 only once it is bought.
+		level = ReassembliesConfiguration.data.GetInt("LevelRequirement", "R3");
+		weapon.LoadLevel(level);
+		Model.instance.SetPostOfflineMoney(prices.CalculateReassemblyPrice(level));
+		Assert.Equal(0, weapon.GetLastUnlockedModuleSlotIndex());
+		Proxy.instance.UpgradeOrReassembleWeaponIfEnoughMoney(type, true);
+		Assert.Equal(1, weapon.GetLastUnlockedModuleSlotIndex());
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void BoughtReassembliesApplyTheEffectsWrittenInTheirCells()
 	{
 		Play.Start();
