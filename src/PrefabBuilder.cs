@@ -11,7 +11,7 @@ public static class PrefabBuilder
 {
 	static readonly Dictionary<string, string[]> fragments = new Dictionary<string, string[]>
 	{
-		{ "Bought", new[] { "NameText:Text", "DPSText:Text", "WeaponImage:Image,IxdeniaButton", "ModuleSlots/Slot{0..3}/Locked",
+		{ "Bought", new[] { "NameText:Text", "DPSText:Text", "WeaponImage:Image,IxdeniaButton", "ModuleSlots/Slot0/Locked", "ModuleSlots/Slot{1..3}/Locked:LockedModuleButton",
 			"ModuleSlots/Slot{0..3}/Background:Image,IxdeniaButton,ModuleSlotBackground",
 			"ModuleSlots/Slot{0..3}/ModuleIcon:ModuleIcon,IxdeniaButton", "ModuleSlots/Slot{0..3}/ModuleIcon<ModuleView",
 			"ModuleSlots/Slot{0..3}/ModuleIcon/BuffImages/{Damage,Speed,Money,CriticalDamage}",

@@ -132,6 +132,10 @@ public class WeaponJobTests
 		Assert.True(brackets.activeInHierarchy);
 		Vector3 slot = Engine.Find(Slots + "WeaponSlot (4)").transform.position;
 		Assert.Equal((slot.x, slot.y), (brackets.transform.position.x, brackets.transform.position.y));
+
+		// A locked module slot tells at which level it opens.
+		Play.Do("click HUD/SlideUpPanel/WeaponMenu/Content/MachineGun/BoughtPanel/ModuleSlots/Slot1/Locked");
+		Assert.Equal("Unlocked at level 50", Text("HUD/Tooltip(Clone)/Text"));
 		Play.NoErrors();
 	}
 
