@@ -100,17 +100,18 @@ public class Model : IxdeniaBehaviour
     /// </summary>
     public void AfterLoadingField(){ // AFTER ball placement and angles in screen
         weaponsModel.AfterLoadingField();
+        boostsModel.AfterLoadingField(); // BEFORE the offline progress, which advances the resumed boosts
 
         // lastQuitDateTime is null on a first launch, and then there is no offline time to credit.
         if (StorageManager.data.lastQuitDateTime != null && TutorialManager.instance.AllowsOfflineProgress() ){
             offlineModel.CalculateAndSetOfflineProgress();
         }
         else {
+            SetPostOfflineMoney(StorageManager.data.money);
             wavesAndSectorsModel.LoadSector();
         }
 
         dailyGiftsModel.OnEnterGame();
-        boostsModel.AfterLoadingField();
 
         ScheduleLeaveGameNotifications();
     }

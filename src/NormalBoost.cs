@@ -106,8 +106,8 @@ public class NormalBoost : Boost {
     }
 
     /// <summary>
-    /// The scheduled Deactivate is not cancelled here. An expired boost deactivates on the next
-    /// frame.
+    /// The scheduled Deactivate moves to the new time left. An expired boost deactivates on the
+    /// next frame.
     /// </summary>
     public void AdvanceOfflineTime(float offlineTime){
         timeLeft -= offlineTime;
@@ -115,9 +115,8 @@ public class NormalBoost : Boost {
             timeLeft = 0;
         }
 
-        if (timeLeft == 0){
-            Invoke("Deactivate", 0.0f);
-        }
+        CancelInvoke("Deactivate");
+        Invoke("Deactivate", timeLeft);
     }
 
     /// <summary>

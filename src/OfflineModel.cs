@@ -55,6 +55,8 @@ public class OfflineModel  {
         IxdeniaNumber moneyEarned = newGameState.GetMoney() - lastGameState.GetMoney();
         int sectorsAdvanced = newGameState.GetSector() - lastGameState.GetSector();
 
+        Model.instance.SetPostOfflineMoney(lastGameState.GetMoney());
+
         // The menu is shown only for a long enough absence with positive earnings. Otherwise
         // earnings are applied immediately, without doubling.
         if (showMenu && time > ModelConfiguration.data.MIN_TIME_OFFLINE_TO_SHOW_WELCOME_BACK_MENU && moneyEarned > 0){
@@ -64,8 +66,6 @@ public class OfflineModel  {
         else {
             OnNoDoubleEarnings();
         }
-
-        Model.instance.SetPostOfflineMoney(lastGameState.GetMoney());
 
         Proxy.instance.OnMoneyAddedStatTracker(moneyEarned);
 
@@ -142,7 +142,7 @@ public class OfflineModel  {
                     timeElapsedCounter -= timeToCompleteCurrentSector;
 
                     // Boosts are advanced sector by sector in lockstep with the simulated time.
-                    Model.instance.GetBoostsModel().AdvanceOfflineTime(timeToCompleteCurrentSector);
+                    Model.instance.GetBoostsModel().AdvanceOfflineTime(timeToCompleteCurrentSector + Mathf.Min(timeElapsedCounter, 0f));
 
                     loopCounter++;
                     // Caps the loop at 1000 iterations, so a sector time of zero or near zero

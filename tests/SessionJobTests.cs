@@ -235,16 +235,22 @@ public class SessionJobTests
 	[Fact]
 	public void AGameQuitAndStartedAgainGoesOnWhereItWas()
 	{
-		string folder = Saved(data => { });
+		string folder = Saved(data => data.boostTimesLeft[BoostType.ValuableMetal] = 30);
 		Play.Start(folder);
 		Play.Do("wait 10");
-		string money = Text("HUD/MoneyBar/Text");
-		Assert.NotEqual("17", money);
+		Assert.NotEqual("17", Text("HUD/MoneyBar/Text"));
 		Play.Do("quit");
-		StorageManager.data.money = 12345;
+		// Away 10 s, less than the welcome back needs: the earnings come without it, the boost runs on for the rest.
+		StorageData saved = SavedData();
+		saved.lastQuitDateTime = DateTime.Now.AddSeconds(-10);
+		StorageManager.Store();
 
 		Play.Start(folder);
-		Assert.Equal(money, Text("HUD/MoneyBar/Text"));
+		Assert.True(Model.instance.GetMoney() > saved.money);
+		Play.Do("wait 9");
+		Assert.True(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
+		Play.Do("wait 2");
+		Assert.False(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
 		Assert.Equal(1, Model.instance.GetWeaponModel(WeaponType.MachineGun).GetLevel());
 		Assert.NotNull(Engine.Find("HelicarrierLevel1(Clone)/WeaponSlots/WeaponSlot (0)").GetComponent<WeaponSlot>().GetWeapon());
 		Play.NoErrors();
