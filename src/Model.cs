@@ -117,7 +117,7 @@ public class Model : IxdeniaBehaviour
     }
 
     private void ScheduleLeaveGameNotifications(){
-        Notifications.ScheduleNotification (Notifications.NotificationType.MaxIdleTimeReached, ModelConfiguration.data.MAX_IDLE_TIME);
+        Notifications.ScheduleNotification (Notifications.NotificationType.MaxIdleTimeReached, OfflineModel.GetMaxIdleTime());
         // 259200 seconds is 3 days, that is 3 × 24 × 3600.
         Notifications.ScheduleNotification (Notifications.NotificationType.GoneForThreeDays, 259200f); // 3 days
     }

@@ -98,6 +98,16 @@ public class SessionJobTests
 
 		Play.Start(Saved(data => data.lastQuitDateTime = DateTime.Now.AddDays(-10)));
 		Assert.Equal(earningsForTheMax, Text(WELCOME + "CommonParts/EarningsText"));
+
+		// Hole Worm lengthens the idle time to 4 hours: the "hangar full" notice comes then.
+		Play.Start(Saved(data =>
+		{
+			data.lastQuitDateTime = DateTime.Now.AddDays(-10);
+			data.freedomFighterLevelsByType[FreedomFighterType.HoleWorm] = 1;
+		}));
+		Assert.Contains("4.0 HOURS", Text(WELCOME + "CommonParts/TimeOfflineText"));
+		DateTime inFourHours = DateTime.Now.AddHours(4);
+		Assert.InRange(AndroidNotificationCenter.scheduled[(int)Notifications.NotificationType.MaxIdleTimeReached].FireTime, inFourHours.AddMinutes(-1), inFourHours);
 		Play.NoErrors();
 	}
 
