@@ -32,7 +32,7 @@ public class CheatsBar : Menu
         {
             // Saves before reloading so the restart keeps current progress; the clear-save buttons
             // below skip this.
-            StorageManager.Store();
+            Model.instance.Store();
             UnityEngine.SceneManagement.SceneManager.LoadScene("startup");
         });
         AddButtonClickListener("TimeButton", () =>

@@ -126,7 +126,7 @@ public class Model : IxdeniaBehaviour
     /// Each submodel copies its state into StorageManager.data before one write to storage. A model
     /// left out of this list is never saved.
     /// </summary>
-    private void Store(){
+    public void Store(){
         SetStorageVariables();
         weaponsModel.SetStorageVariables();
         wavesAndSectorsModel.SetStorageVariables();

@@ -232,13 +232,19 @@ public class SessionJobTests
 	}
 
 	[Fact]
-	public void CheatsBarSkipsASector()
+	public void CheatsBarSkipsASectorAndRestartsWhereItWas()
 	{
 		Play.Start();
 		Assert.False(Shown("HUD/CheatsButton"));
 		CheatsBar.instance.Show();
-		Play.Do("click HUD/CheatsBar/SkipSectorButton", "wait 1");
+		Play.Do("click HUD/CheatsBar/SkipSectorButton", "click HUD/CheatsBar/AddMoneyButton", "wait 1");
 		Assert.Equal(2, Model.instance.GetSector());
+		string money = Text("HUD/MoneyBar/Text");
+
+		// In the first tutorial: no offline step, the saved money comes back as it was.
+		Play.Do("click HUD/CheatsBar/RestartGameButton", "wait 1");
+		Assert.Equal(2, Model.instance.GetSector());
+		Assert.Equal(money, Text("HUD/MoneyBar/Text"));
 		Play.NoErrors();
 	}
 
