@@ -100,23 +100,24 @@ public class Model : IxdeniaBehaviour
     /// </summary>
     public void AfterLoadingField(){ // AFTER ball placement and angles in screen
         weaponsModel.AfterLoadingField();
+        boostsModel.AfterLoadingField(); // BEFORE the offline progress, which advances the resumed boosts
 
         // lastQuitDateTime is null on a first launch, and then there is no offline time to credit.
         if (StorageManager.data.lastQuitDateTime != null && TutorialManager.instance.AllowsOfflineProgress() ){
             offlineModel.CalculateAndSetOfflineProgress();
         }
         else {
+            SetPostOfflineMoney(StorageManager.data.money);
             wavesAndSectorsModel.LoadSector();
         }
 
         dailyGiftsModel.OnEnterGame();
-        boostsModel.AfterLoadingField();
 
         ScheduleLeaveGameNotifications();
     }
 
     private void ScheduleLeaveGameNotifications(){
-        Notifications.ScheduleNotification (Notifications.NotificationType.MaxIdleTimeReached, ModelConfiguration.data.MAX_IDLE_TIME);
+        Notifications.ScheduleNotification (Notifications.NotificationType.MaxIdleTimeReached, OfflineModel.GetMaxIdleTime());
         // 259200 seconds is 3 days, that is 3 × 24 × 3600.
         Notifications.ScheduleNotification (Notifications.NotificationType.GoneForThreeDays, 259200f); // 3 days
     }
@@ -125,7 +126,7 @@ public class Model : IxdeniaBehaviour
     /// Each submodel copies its state into StorageManager.data before one write to storage. A model
     /// left out of this list is never saved.
     /// </summary>
-    private void Store(){
+    public void Store(){
         SetStorageVariables();
         weaponsModel.SetStorageVariables();
         wavesAndSectorsModel.SetStorageVariables();

@@ -98,6 +98,16 @@ public class SessionJobTests
 
 		Play.Start(Saved(data => data.lastQuitDateTime = DateTime.Now.AddDays(-10)));
 		Assert.Equal(earningsForTheMax, Text(WELCOME + "CommonParts/EarningsText"));
+
+		// Hole Worm lengthens the idle time to 4 hours: the "hangar full" notice comes then.
+		Play.Start(Saved(data =>
+		{
+			data.lastQuitDateTime = DateTime.Now.AddDays(-10);
+			data.freedomFighterLevelsByType[FreedomFighterType.HoleWorm] = 1;
+		}));
+		Assert.Contains("4.0 HOURS", Text(WELCOME + "CommonParts/TimeOfflineText"));
+		DateTime inFourHours = DateTime.Now.AddHours(4);
+		Assert.InRange(AndroidNotificationCenter.scheduled[(int)Notifications.NotificationType.MaxIdleTimeReached].FireTime, inFourHours.AddMinutes(-1), inFourHours);
 		Play.NoErrors();
 	}
 
@@ -231,29 +241,41 @@ public class SessionJobTests
 	}
 
 	[Fact]
-	public void CheatsBarSkipsASector()
+	public void CheatsBarSkipsASectorAndRestartsWhereItWas()
 	{
 		Play.Start();
 		Assert.False(Shown("HUD/CheatsButton"));
 		CheatsBar.instance.Show();
-		Play.Do("click HUD/CheatsBar/SkipSectorButton", "wait 1");
+		Play.Do("click HUD/CheatsBar/SkipSectorButton", "click HUD/CheatsBar/AddMoneyButton", "wait 1");
 		Assert.Equal(2, Model.instance.GetSector());
+		string money = Text("HUD/MoneyBar/Text");
+
+		// In the first tutorial: no offline step, the saved money comes back as it was.
+		Play.Do("click HUD/CheatsBar/RestartGameButton", "wait 1");
+		Assert.Equal(2, Model.instance.GetSector());
+		Assert.Equal(money, Text("HUD/MoneyBar/Text"));
 		Play.NoErrors();
 	}
 
 	[Fact]
 	public void AGameQuitAndStartedAgainGoesOnWhereItWas()
 	{
-		string folder = Saved(data => { });
+		string folder = Saved(data => data.boostTimesLeft[BoostType.ValuableMetal] = 30);
 		Play.Start(folder);
 		Play.Do("wait 10");
-		string money = Text("HUD/MoneyBar/Text");
-		Assert.NotEqual("17", money);
+		Assert.NotEqual("17", Text("HUD/MoneyBar/Text"));
 		Play.Do("quit");
-		StorageManager.data.money = 12345;
+		// Away 10 s, less than the welcome back needs: the earnings come without it, the boost runs on for the rest.
+		StorageData saved = SavedData();
+		saved.lastQuitDateTime = DateTime.Now.AddSeconds(-10);
+		StorageManager.Store();
 
 		Play.Start(folder);
-		Assert.Equal(money, Text("HUD/MoneyBar/Text"));
+		Assert.True(Model.instance.GetMoney() > saved.money);
+		Play.Do("wait 9");
+		Assert.True(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
+		Play.Do("wait 2");
+		Assert.False(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
 		Assert.Equal(1, Model.instance.GetWeaponModel(WeaponType.MachineGun).GetLevel());
 		Assert.NotNull(Engine.Find("HelicarrierLevel1(Clone)/WeaponSlots/WeaponSlot (0)").GetComponent<WeaponSlot>().GetWeapon());
 		Play.NoErrors();
