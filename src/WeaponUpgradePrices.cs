@@ -127,13 +127,7 @@ public class WeaponUpgradePrices {
 	public IxdeniaNumber CalculateSumOfUpgradePrices( int firstOriginLevel, int lastDestinationLevel ) {
 		IxdeniaNumber sum = (IxdeniaNumber)0f;
 		for ( int destinationLevel = firstOriginLevel, lastOriginLevel = ( lastDestinationLevel - 1 ); destinationLevel <= lastOriginLevel; destinationLevel++ ) {
-			IxdeniaNumber upgradeCost = CalculateUpgradePrice( destinationLevel );
-			sum += upgradeCost;
-			if ( Model.instance.GetReassembliesModel( ).IsAtReassemblyLevel( TYPE, destinationLevel )
-				&& !Model.instance.GetReassembliesModel( ).IsReassemblyBought( TYPE, destinationLevel ) ) {
-				IxdeniaNumber reassemblyPrice = CalculateReassemblyPrice( destinationLevel );
-				sum += reassemblyPrice;
-			}
+			sum += CalculatePriceOfOneUpgradeIncludingReassembly( destinationLevel );
 		}
 		return sum;
 	}
