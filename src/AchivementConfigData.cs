@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 [CreateAssetMenu(fileName = "AchievementsConfiguration", menuName = "TGG/AchievementsConfiguration", order = 1)]
@@ -27,7 +28,7 @@ public class AchievementsConfigurationData : ConfigurationTableScriptableObject
 	public float GetFloat(AchievementsConfiguration.Row row, AchievementsConfiguration.Column column)
 	{
 		// Commas become dots so decimals written with either separator can be parsed.
-		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'));
+		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'), CultureInfo.InvariantCulture);
 	}
 	    public string GetString(string row, string column)
 	    {
@@ -44,7 +45,7 @@ public class AchievementsConfigurationData : ConfigurationTableScriptableObject
 
 	    public float GetFloat(string row, string column)
 	    {
-		    return float.Parse(GetString(row, column).Replace(',','.'));
+		    return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);
 	    }
 
 	    /// <summary>

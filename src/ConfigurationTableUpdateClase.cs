@@ -50,6 +50,7 @@ public class ConfigurationTableUpdateClase : GDocReaderBase
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 [CreateAssetMenu(fileName = """ + name + @""", menuName = ""TGG/"  + name + @""", order = 1)]
@@ -71,7 +72,7 @@ public class " + name + @"Data : ConfigurationTableScriptableObject
 	}
 	public float GetFloat(" + name + @".Row row, " + name + @".Column column)
 	{
-		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'));
+		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'), CultureInfo.InvariantCulture);
 	}
 	    public string GetString(string row, string column)
 	    {
@@ -86,7 +87,7 @@ public class " + name + @"Data : ConfigurationTableScriptableObject
 
 	    public float GetFloat(string row, string column)
 	    {
-		    return float.Parse(GetString(row, column).Replace(',','.'));
+		    return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);
 	    }
 
 }

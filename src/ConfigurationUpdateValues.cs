@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -63,14 +64,14 @@ public class ConfigurationUpdateValues : GDocReaderBase
                 if (typeName != null)
                 {
                     // Type names other than int, float and string are ignored without a message.
-                    // int.Parse and float.Parse follow the current culture's number format.
+                    // float.Parse reads a dot as the decimal separator, whatever the device's culture.
                     switch (typeName)
                     {
                         case "int":
                             field.SetValue(asset, int.Parse(row[2].Value));
                             break;
                         case "float":
-                            field.SetValue(asset, float.Parse(row[2].Value));
+                            field.SetValue(asset, float.Parse(row[2].Value, CultureInfo.InvariantCulture));
                             break;
                         case "string":
                             field.SetValue(asset, row[2].Value);

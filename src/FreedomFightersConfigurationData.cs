@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [CreateAssetMenu(fileName = "FreedomFightersConfiguration", menuName = "TGG/FreedomFightersConfiguration", order = 1)]
 public class FreedomFightersConfigurationData : ConfigurationTableScriptableObject
@@ -26,7 +27,7 @@ public class FreedomFightersConfigurationData : ConfigurationTableScriptableObje
 	public float GetFloat(FreedomFightersConfiguration.Row row, FreedomFightersConfiguration.Column column)
 	{
 		// Commas become dots so decimals written with either separator can be parsed.
-		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'));
+		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'), CultureInfo.InvariantCulture);
 	}
 	    public string GetString(string row, string column)
 	    {
@@ -42,7 +43,7 @@ public class FreedomFightersConfigurationData : ConfigurationTableScriptableObje
 
 	    public float GetFloat(string row, string column)
 	    {
-		    return float.Parse(GetString(row, column).Replace(',','.'));
+		    return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);
 	    }
 
 }

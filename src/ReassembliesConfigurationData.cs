@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [CreateAssetMenu(fileName = "ReassembliesConfiguration", menuName = "TGG/ReassembliesConfiguration", order = 1)]
 public class ReassembliesConfigurationData : ConfigurationTableScriptableObject
@@ -25,7 +26,7 @@ public class ReassembliesConfigurationData : ConfigurationTableScriptableObject
 	}
 	public float GetFloat(ReassembliesConfiguration.Row row, ReassembliesConfiguration.Column column)
 	{
-		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'));
+		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'), CultureInfo.InvariantCulture);
 	}
 	    public string GetString(string row, string column)
 	    {
@@ -40,7 +41,7 @@ public class ReassembliesConfigurationData : ConfigurationTableScriptableObject
 
 	    public float GetFloat(string row, string column)
 	    {
-		    return float.Parse(GetString(row, column).Replace(',','.'));
+		    return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);
 	    }
 
 }

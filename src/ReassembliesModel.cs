@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -101,11 +102,11 @@ public class ReassembliesModel
     {
         if (equation.Contains("+"))
         {
-            return float.Parse(equation.Split('+')[1]);
+            return float.Parse(equation.Split('+')[1], CultureInfo.InvariantCulture);
         }
         else
         {
-            return float.Parse(equation.Split('*')[1]);
+            return float.Parse(equation.Split('*')[1], CultureInfo.InvariantCulture);
         }
     }
 

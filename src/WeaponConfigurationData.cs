@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [CreateAssetMenu(fileName = "WeaponsConfiguration", menuName = "TGG/WeaponsConfiguration", order = 1)]
 public class WeaponsConfigurationData : ConfigurationTableScriptableObject
@@ -26,7 +27,7 @@ public class WeaponsConfigurationData : ConfigurationTableScriptableObject
 	public float GetFloat(WeaponsConfiguration.Row row, WeaponsConfiguration.Column column)
 	{
 		// Commas become dots so decimals written with either separator can be parsed.
-		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'));
+		return float.Parse(values[(int) row * width + (int) column].Replace(',','.'), CultureInfo.InvariantCulture);
 	}
 	    public string GetString(string row, string column)
 	    {
@@ -41,7 +42,7 @@ public class WeaponsConfigurationData : ConfigurationTableScriptableObject
 
 	    public float GetFloat(string row, string column)
 	    {
-		    return float.Parse(GetString(row, column).Replace(',','.'));
+		    return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);
 	    }
 
 }

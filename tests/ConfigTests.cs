@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -64,6 +65,23 @@ public class ConfigTests
 				int width = (int)asset.GetType().GetField("width").GetValue(asset);
 				Assert.Equal(Enum.GetValues(columns).Length, width);
 				Assert.Equal(Enum.GetValues(rows).Length * width, ((IList)asset.GetType().GetField("values").GetValue(asset)).Count);
+
+				// A device whose culture writes a decimal comma reads the dotted cells as they are written.
+				Play.InCulture("de-DE", () =>
+				{
+					foreach (string row in Enum.GetNames(rows))
+					{
+						foreach (string column in Enum.GetNames(columns))
+						{
+							object[] cell = { row, column };
+							string text = (string)asset.GetType().GetMethod("GetString", new[] { typeof(string), typeof(string) }).Invoke(asset, cell);
+							if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+							{
+								Assert.Equal(value, asset.GetType().GetMethod("GetFloat", new[] { typeof(string), typeof(string) }).Invoke(asset, cell));
+							}
+						}
+					}
+				});
 			}
 		}
 
@@ -255,7 +273,8 @@ public class ConfigTests
 	[Fact]
 	public void BoughtReassembliesApplyTheEffectsWrittenInTheirCells()
 	{
-		Play.Start();
+		// Built at the start on a device whose culture writes a decimal comma.
+		Play.InCulture("de-DE", () => Play.Start());
 		// The turret: no module buffs, and its overdrive factor is 1 until the field is tapped.
 		WeaponType type = WeaponType.PrimaryTurret;
 		string row = type.ToString();

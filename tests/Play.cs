@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -40,6 +41,21 @@ public static class Play
 			printed += Host.Run(command);
 		}
 		return printed;
+	}
+
+	/// <summary>Runs action on a device whose culture is name ("de-DE" writes a decimal comma).</summary>
+	public static void InCulture(string name, Action action)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(name);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	/// <summary>Nothing the game ran since the start threw.</summary>

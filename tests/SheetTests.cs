@@ -75,9 +75,11 @@ public class SheetTests : IDisposable
 	{
 		Application.dataPath = Play.AssetsFolder();
 		ModelConfigurationData asset = ModelConfiguration.data;
-		string log = Read<ConfigurationUpdateValues>("ModelConfiguration",
+		// On a device whose culture writes a decimal comma.
+		string log = null;
+		Play.InCulture("de-DE", () => log = Read<ConfigurationUpdateValues>("ModelConfiguration",
 			"KEY,TYPE,VALUE\nINITIAL_MONEY,int,42\nREASSEMBLE_PRICE_FACTOR,float,2.5\nENABLE_TUTORIALS,string,\"Hi, \"\"you\"\"\nthere\"\nNOT_IN_CODE,int,3\nINITIAL_MONEY,int,\n",
-			r => r.createAsset = false);
+			r => r.createAsset = false));
 		Assert.Equal(42, asset.INITIAL_MONEY);
 		Assert.Equal(2.5f, asset.REASSEMBLE_PRICE_FACTOR);
 		Assert.Equal("Hi, \"you\"\nthere", asset.ENABLE_TUTORIALS);
@@ -110,6 +112,7 @@ public class SheetTests : IDisposable
 		Assert.Contains("public int width = 2;", text);
 		Assert.Contains("FIRST = 0,\n\t\tSECOND = 1,", text);
 		Assert.Contains("COL_A = 0,\n\t\tCOL_B = 1,", text);
+		Assert.Contains("return float.Parse(GetString(row, column).Replace(',','.'), CultureInfo.InvariantCulture);", text);
 	}
 
 	[Fact]
