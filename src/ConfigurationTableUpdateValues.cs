@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEditor;
 using System;
 using System.Linq;
 using System.Reflection;
@@ -57,5 +58,11 @@ public class ConfigurationTableUpdateValues : GDocReaderBase
         // stored as null.
         FieldInfo valuesField = myType.GetField("values");
 		valuesField.SetValue(asset, values);
+
+        // A new asset is saved under Resources, where the game loads it by name.
+        if (createAsset)
+        {
+            AssetDatabase.CreateAsset(asset, "Assets/Resources/" + name + ".asset");
+        }
     }
 }

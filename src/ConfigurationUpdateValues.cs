@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEditor;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -83,6 +84,12 @@ public class ConfigurationUpdateValues : GDocReaderBase
                 Debug.Log("Configuration variable is in spreadsheet but not in code: " + row[0].Value);
                 continue;
             }
+        }
+
+        // A new asset is saved under Resources, where the game loads it by name.
+        if (createAsset)
+        {
+            AssetDatabase.CreateAsset(asset, "Assets/Resources/" + name + ".asset");
         }
     }
 }

@@ -85,6 +85,14 @@ public class SheetTests : IDisposable
 		Assert.Equal("Hi, \"you\"\nthere", asset.ENABLE_TUTORIALS);
 		Assert.Equal("keyConfigurationUpdateValues", asset.gSheetKey);
 		Assert.Contains("Configuration variable is in spreadsheet but not in code: NOT_IN_CODE", log);
+
+		// Left at its default, createAsset saves a new asset where the game loads it.
+		Directory.SetCurrentDirectory(dir);
+		Application.dataPath = Path.Combine(dir, "Assets");
+		Read<ConfigurationUpdateValues>("ModelConfiguration", "KEY,TYPE,VALUE\nINITIAL_MONEY,int,7\n");
+		Engine.Reset();
+		Assert.Equal(7, ModelConfiguration.data.INITIAL_MONEY);
+		Assert.Equal("keyConfigurationUpdateValues", ModelConfiguration.data.gSheetKey);
 	}
 
 	[Fact]

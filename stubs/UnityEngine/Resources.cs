@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+		internal static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 
 		static Resources() { Engine.resetHooks += () => { registered.Clear(); foreach (var o in loaded.Values) o.destroyed = true; loaded.Clear(); }; }
 
