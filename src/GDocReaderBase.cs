@@ -29,10 +29,20 @@ public class GDocReaderBase : MonoBehaviour
 		// destroyed below.
 		if (gid != string.Empty && key != string.Empty)
 		{
-			WWW webRequest = new WWW("https://docs.google.com/spreadsheets/d/"+ key +"/export?format=csv&gid=" + gid);
-			yield return webRequest;
-			string csvData = webRequest.text;
-			HandleText(csvData);
+			using (WWW webRequest = new WWW("https://docs.google.com/spreadsheets/d/"+ key +"/export?format=csv&gid=" + gid))
+			{
+				yield return webRequest;
+				// A failed download leaves the data as it was.
+				if (string.IsNullOrEmpty(webRequest.error))
+				{
+					string csvData = webRequest.text;
+					HandleText(csvData);
+				}
+				else
+				{
+					Debug.LogError("Sheet " + key + " gid " + gid + " not read: " + webRequest.error);
+				}
+			}
 		}
 
 		// The reader object exists only for one fetch and removes itself when done, whether or not
