@@ -293,14 +293,15 @@ public class WeaponsModel  {
 
     #region cash modifier
     /// <summary>
-    /// Starts at 1, and each bought weapon adds its DPS share times (its money-per-kill factor -
-    /// 1). For example, A at 300 DPS with factor 1.5 and B at 100 DPS with factor 1 give 1 +
-    /// 0.75*0.5 + 0.25*0 = 1.375.
+    /// Starts at 1, and each bought weapon but the primary turret adds its DPS share times (its
+    /// money-per-kill factor - 1). For example, A at 300 DPS with factor 1.5 and B at 100 DPS with
+    /// factor 1 give 1 + 0.75*0.5 + 0.25*0 = 1.375.
     /// </summary>
     public float CalculateModuleCashFactor() {
         float moduleCashFactor = 1;
         foreach(WeaponModel weapon in weaponModelsByType.Values) {
-            if (weapon.GetLevel() > 0) {
+            // The turret is left out of the shares, as it is of the total they divide.
+            if (weapon.GetLevel() > 0 && weapon.TYPE != WeaponType.PrimaryTurret) {
                 moduleCashFactor += CalculateWeaponDpsFactor(weapon) * (weapon.GetMoneyPerKillFactor() - 1);
             }
         }

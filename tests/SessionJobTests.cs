@@ -74,6 +74,10 @@ public class SessionJobTests
 		Assert.True(earned > 0);
 		Assert.Equal(earnings, "$" + earned.ToFormattedString());
 		Play.NoErrors();
+
+		// Offline, the placed weapons kill: the epic pack's cash factor counts once, not again for the turret.
+		Play.Start(Saved(data => data.hasEpicPack = true));
+		Assert.Equal(ModelConfiguration.data.EPIC_PACK_CASH_PER_KILL_MULTIPLIER, Model.instance.GetWeaponsModel().CalculateModuleCashFactor());
 	}
 
 	[Fact]
