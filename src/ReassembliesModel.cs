@@ -369,8 +369,7 @@ public class ReassembliesModel
     }
 
     /// <summary>
-    /// Each call buys the stage for the weapon's current level, not the stage for the loop's key,
-    /// so it only has the intended effect while those coincide.
+    /// Buys each unbought stage up to maxLevel and reports the stage the weapon has reached.
     /// </summary>
     public void BuyAllReassembliesUpTo(WeaponType weaponType, int maxLevel)
     {
@@ -378,7 +377,8 @@ public class ReassembliesModel
 
         foreach (int level in reassembliesByLevel.Keys) {
             if (level <= maxLevel && !IsReassemblyBought(weaponType, level)) {
-                Model.instance.GetReassembliesModel().ReassembleWeapon(weaponType);
+                reassembliesByLevel[level].Buy();
+                Proxy.instance.OnWeaponReassembled(weaponType, GetWeaponLastReassemblyNumber(weaponType, GetWeaponLevel(weaponType)));
             }
         }
     }

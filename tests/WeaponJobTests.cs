@@ -96,6 +96,15 @@ public class WeaponJobTests
 		Assert.Equal(11 + levels, Weapon(WeaponType.PrimaryTurret).GetLevel());
 		Assert.Equal(price, NumberConverter.Convert(before - Money()));
 		Assert.True(Weapon(WeaponType.PrimaryTurret).CalculateNextUpgradePrice(false) > Money());
+		// Each reassembly passed on the way is bought, one at the level reached waits for its purchase.
+		for (int stage = 1; stage <= ModelConfiguration.data.REASSEMBLIES_COUNT; stage++)
+		{
+			int level = ReassembliesConfiguration.data.GetInt("LevelRequirement", "R" + stage);
+			if (level <= 11 + levels)
+			{
+				Assert.Equal(level < 11 + levels, Model.instance.GetReassembliesModel().IsReassemblyBought(WeaponType.PrimaryTurret, level));
+			}
+		}
 		Play.NoErrors();
 	}
 
