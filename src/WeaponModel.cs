@@ -735,7 +735,8 @@ public class WeaponModel {
 
         IxdeniaNumber price;
 
-        if(Proxy.instance.IsReassemblyBuyable(TYPE)) {
+        // As in CalculateNextUpgradePrice, a larger multiplier buys the levels with the reassembly.
+        if(Proxy.instance.IsReassemblyBuyable(TYPE) && CalculateMaxAfforableBuyMultiplier(individual) == 1) {
             price = upgradePrices.CalculateReassemblyPrice(level);
         } else {
             price = CalculateNextUpgradePrice(individual);
