@@ -114,7 +114,10 @@ public class OfflineModel  {
         return time;
     }
 
-    private GameState CalculateGameState(GameState lastGameState, float timeElapsed){
+    /// <summary>
+    /// The boosts' timers run with the simulated time, unless advanceBoosts is false.
+    /// </summary>
+    private GameState CalculateGameState(GameState lastGameState, float timeElapsed, bool advanceBoosts = true){
         // Offline time is capped by the buffed MAX_IDLE_TIME.
         if (timeElapsed > GetMaxIdleTime()){ // limited to the max idle time
             timeElapsed = GetMaxIdleTime();
@@ -142,7 +145,9 @@ public class OfflineModel  {
                     timeElapsedCounter -= timeToCompleteCurrentSector;
 
                     // Boosts are advanced sector by sector in lockstep with the simulated time.
-                    Model.instance.GetBoostsModel().AdvanceOfflineTime(timeToCompleteCurrentSector + Mathf.Min(timeElapsedCounter, 0f));
+                    if (advanceBoosts){
+                        Model.instance.GetBoostsModel().AdvanceOfflineTime(timeToCompleteCurrentSector + Mathf.Min(timeElapsedCounter, 0f));
+                    }
 
                     loopCounter++;
                     // Caps the loop at 1000 iterations, so a sector time of zero or near zero
@@ -154,10 +159,12 @@ public class OfflineModel  {
             }
             else { // autonext off
                 gameState.AddCurrentSectorRepeatEarnings(timeElapsed);
-                Model.instance.GetBoostsModel().AdvanceOfflineTime(timeElapsed);
+                if (advanceBoosts){
+                    Model.instance.GetBoostsModel().AdvanceOfflineTime(timeElapsed);
+                }
             }
         }
-        else {
+        else if (advanceBoosts) {
             Model.instance.GetBoostsModel().AdvanceOfflineTime(timeElapsed);
         }
 
@@ -169,8 +176,7 @@ public class OfflineModel  {
     }
 
     /// <summary>
-    /// Note that CalculateGameState also advances boost timers, so this estimate shortens active
-    /// boosts.
+    /// An estimate: the boosts' timers are left as they are.
     /// </summary>
     public IxdeniaNumber GetHypoteticalEarnings(float time){
         GameState currentGameState = new GameState(
@@ -178,7 +184,7 @@ public class OfflineModel  {
             Model.instance.GetSector(), 
             Model.instance.GetWavesAndSectorsModel().IsAutonextSectorOn()
         );
-        GameState newGameState = CalculateGameState(currentGameState, time);
+        GameState newGameState = CalculateGameState(currentGameState, time, false);
 
         IxdeniaNumber earnings = newGameState.GetMoney() - Model.instance.GetMoney();
         return earnings;

@@ -111,6 +111,7 @@ public class StoreJobTests
 		{
 			data.videoAdButtonState = VideoAdButtonState.ShowingButton;
 			data.weaponStorablesByType[WeaponType.MachineGun] = new WeaponStorable(10, WeaponModel.GetEmptyModulesBySlotIndex(), "WeaponSlot (0)", false, 0, 0);
+			data.boostTimesLeft[BoostType.FiringSquad] = 600;
 		});
 		Do("wait 1");
 		IxdeniaNumber money = Model.instance.GetMoney();
@@ -124,6 +125,9 @@ public class StoreJobTests
 			Assert.Contains("You got $", text);
 			Assert.DoesNotContain("You got $0!", text);
 			Assert.True(Model.instance.GetMoney() > money);
+			// Working out that minute of earnings takes no time off a running boost.
+			Do("click HUD/MenusBar/BoostsButton", "wait 1");
+			Assert.Contains("ActiveText \"9:58\"", Play.Do("show HUD/SlideUpPanel/BoostsMenu/ScrollView/ScrollContent/FiringSquad"));
 		}
 		else
 		{
