@@ -234,9 +234,9 @@ public class ReassembliesModel
             int reassemblyLevelRequirement = GetReassemblyLevelRequirement(i);
 
             // The bought check always looks at the weapon's actual current level, not at the
-            // weaponLevel argument.
+            // weaponLevel argument; below the first stage nothing waits to be bought.
             if (reassemblyLevelRequirement > weaponLevel
-                || (reassemblyLevelRequirement == weaponLevel && !IsCurrentReassemblyBought(weaponType)))
+                || (reassemblyLevelRequirement == weaponLevel && GetCurrentReassembly(weaponType) != null && !IsCurrentReassemblyBought(weaponType)))
             {
                 if (i == 1)
                 {

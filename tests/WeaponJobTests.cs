@@ -126,6 +126,10 @@ public class WeaponJobTests
 		Assert.Equal(price, NumberConverter.Convert(new IxdeniaNumber(1000) - Money()));
 		Assert.Equal("Lvl +1", Text(Turret + "UpgradeButton/Title"));
 		Play.NoErrors();
+
+		// A level below the first reassembly, the one about to become buyable is described.
+		Weapon(WeaponType.MachineGun).LoadLevel(9);
+		Assert.Equal("Damage x2", Proxy.instance.GetBuyableReassemblyDescription(WeaponType.MachineGun));
 	}
 
 	[Fact]
