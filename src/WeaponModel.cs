@@ -136,7 +136,8 @@ public class WeaponModel {
     }
 
     /// <summary>
-    /// Money per kill depends only on modules and packs, not on level, so it is left out here.
+    /// Money per kill depends on modules and packs, which a locked weapon (level 0) does not take,
+    /// so it is refreshed too.
     /// </summary>
     private void OnLevelChange() {
         UpdateDamage();
@@ -144,6 +145,7 @@ public class WeaponModel {
         UpdateShotSpeed();
         UpdateCriticalChance();
         UpdateCriticalDamage();
+        UpdateMoneyPerKillFactor();
     }
 
     private void OnModuleChange() {
