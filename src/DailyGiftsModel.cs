@@ -48,10 +48,9 @@ public class DailyGiftsModel : IxdeniaBehaviour {
 	}
 
 	public static bool IsThereAMidnightBetweenTwoDateTimes( DateTime dateTime1, DateTime dateTime2 ) {
-		// Throws if dateTime2 comes before dateTime1, e.g. when the device clock has been turned
-		// back.
+		// dateTime2 comes before dateTime1 when the device clock has been turned back: no midnight.
 		if ( dateTime2 < dateTime1 ) {
-			throw new UnityException( "dateTime2 has to be after dateTime1!" );
+			return false;
 		}
 
 		// The first midnight is the start of the day after dateTime1, so a gap of exactly that

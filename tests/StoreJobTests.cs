@@ -204,6 +204,12 @@ public class StoreJobTests
 		Assert.Equal(10 + 20 + 50, Gems());
 		Assert.Equal(-1, StorageManager.data.lastClaimedDailyGiftIndex);
 		Play.NoErrors();
+
+		// A clock turned back since the quit offers no gift, and the game starts all the same.
+		Play.Do("quit");
+		StartGame(data => data.lastQuitDateTime = DateTime.Now.AddHours(2), folder);
+		Assert.False(DailyGiftsMenu.instance.IsOn());
+		Play.NoErrors();
 	}
 
 	[Fact]
