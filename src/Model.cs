@@ -179,7 +179,7 @@ public class Model : IxdeniaBehaviour
         }
 
         if (TutorialManager.instance == null) { // resume gets called when clicking on a "How To Use Model"
-            throw new UnityException();
+            return;
         }
 
         // Short absences skip the offline recalculation, so brief pauses do not re-credit
