@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TapjoyUnity;
 
 public class IxdeniaOfferWall {
@@ -7,13 +8,20 @@ public class IxdeniaOfferWall {
 	public delegate void CurrencyEarnedResponse(int amount);
 	public static CurrencyEarnedResponse OnCurrencyEarned;
 	static TJPlacement offerwallPlacement;
-	static int? currencySpent;
+	static Queue<int> currencySpent = new Queue<int>();
+	static bool listening;
 
 	public static event System.Action OnOfferwallLoaded;
 	public static event System.Action OnOfferwallLoadFailed;
 	public static event System.Action OnConnectionStateChange;
 
 	public static void Init() {
+		// The listeners are static and outlive a reload of the game, so they are set up once.
+		if(listening) {
+			return;
+		}
+		listening = true;
+
 		// Setup earned currency listener
 		Tapjoy.OnEarnedCurrency += (string name, int amount) => {
 			CurrencyEarned(amount);
@@ -28,16 +36,17 @@ public class IxdeniaOfferWall {
 
 		// Setup spend response listener to track spent currency
 		Tapjoy.OnSpendCurrencyResponse += (string name, int balance) => {
-			// Credits the amount this class spent, not the balance the callback reports.
-			if(currencySpent != null) {
-				OnCurrencyEarned(currencySpent.Value);
-				currencySpent = null;
+			// Credits the oldest amount this class spent, not the balance the callback reports.
+			if(currencySpent.Count > 0) {
+				OnCurrencyEarned(currencySpent.Dequeue());
 			}
 		};
 
 		Tapjoy.OnSpendCurrencyResponseFailure += (string message) => {
-			// A failed spend drops the pending amount, so nothing is credited.
-			currencySpent = null;
+			// A failed spend drops its pending amount, so nothing is credited for it.
+			if(currencySpent.Count > 0) {
+				currencySpent.Dequeue();
+			}
 		};
 
 		// Get content ready listener
@@ -84,14 +93,14 @@ public class IxdeniaOfferWall {
 	}
 
 	/// <summary>
-	/// Earned gems are spent back from the Tapjoy account, and the amount waits in currencySpent
-	/// until the spend is confirmed. Zero or negative amounts do nothing.
+	/// Earned gems are spent back from the Tapjoy account, and each amount waits in currencySpent
+	/// until its spend is answered. Zero or negative amounts do nothing.
 	/// </summary>
 	static void CurrencyEarned(int amount) {
 		// remove currency form TapJoy account to be responsible and avoid fraud
 		if(amount > 0) {
 			Tapjoy.SpendCurrency(amount);
-			currencySpent = amount;
+			currencySpent.Enqueue(amount);
 		}
 	}
 }
