@@ -85,9 +85,18 @@ public class Model : IxdeniaBehaviour
 
         // Every PostInit call adds another handler, so calling it twice would credit offer-wall
         // gems twice.
-        IxdeniaOfferWall.OnCurrencyEarned += gems => {
-            AddGems(gems);
-        };
+        IxdeniaOfferWall.OnCurrencyEarned += AddOfferwallGems;
+    }
+
+    void AddOfferwallGems(int gems){
+        AddGems(gems);
+    }
+
+    /// <summary>
+    /// The offer-wall event is static and outlives this model when the game reloads.
+    /// </summary>
+    void OnDestroy(){
+        IxdeniaOfferWall.OnCurrencyEarned -= AddOfferwallGems;
     }
 
     void Update(){

@@ -22,22 +22,25 @@ public class TapjoyItemPanel : StoreItemPanel
 
         // Load success and failure both re-enable the button and end the wait, so the button never
         // stays locked after a request.
-        IxdeniaOfferWall.OnOfferwallLoaded += () =>
-        {
-            EnableBuyButton();
-            isWaitingToShowOfferwall = false;
-        };
+        IxdeniaOfferWall.OnOfferwallLoaded += OnOfferwallAnswered;
+        IxdeniaOfferWall.OnOfferwallLoadFailed += OnOfferwallAnswered;
+        IxdeniaOfferWall.OnConnectionStateChange += UpdateFromConnectionState;
+    }
 
-        IxdeniaOfferWall.OnOfferwallLoadFailed += () =>
-        {
-            EnableBuyButton();
-            isWaitingToShowOfferwall = false;
-        };
+    void OnOfferwallAnswered()
+    {
+        EnableBuyButton();
+        isWaitingToShowOfferwall = false;
+    }
 
-        IxdeniaOfferWall.OnConnectionStateChange += () =>
-        {
-            UpdateFromConnectionState();
-        };
+    /// <summary>
+    /// The offerwall events are static and outlive this panel.
+    /// </summary>
+    void OnDestroy()
+    {
+        IxdeniaOfferWall.OnOfferwallLoaded -= OnOfferwallAnswered;
+        IxdeniaOfferWall.OnOfferwallLoadFailed -= OnOfferwallAnswered;
+        IxdeniaOfferWall.OnConnectionStateChange -= UpdateFromConnectionState;
     }
     /// <summary>
     /// The button stays disabled until the offerwall reports loaded or failed.

@@ -138,6 +138,11 @@ public class StoreJobTests
 	public void GemsEarnedOnTheOfferWallAreCreditedWhenTheGameComesBack()
 	{
 		StartGame();
+		// The offer wall is asked for, and the game restarts (cheats bar) before it answers.
+		Do("click HUD/MenusBar/StoreButton", "wait 1", "click " + STORE + "Bar/GemsButton", "frames 2");
+		Engine.Click(Engine.Find(ITEMS + "TapjoyItemPanel(Clone)/BuyButton"));
+		CheatsBar.instance.Show();
+		Do("click HUD/CheatsBar/RestartGameButton", "wait 1");
 		Do("click HUD/MenusBar/StoreButton", "wait 1", "click " + STORE + "Bar/GemsButton", "frames 2",
 			"click " + ITEMS + "TapjoyItemPanel(Clone)/BuyButton", "frames 3");
 		TapjoyUnity.Tapjoy.AwardCurrency(30);
@@ -147,6 +152,7 @@ public class StoreJobTests
 		Assert.Equal(30, Gems());
 		Do("wait 4");
 		Assert.Equal(30, Gems());
+		Assert.Equal(30, StatsTracker.GetData().gemsBought);
 		Play.NoErrors();
 	}
 

@@ -34,7 +34,7 @@ namespace UnityEngine.UI
 		bool m_interactable = true;
 		[NonSerialized] internal bool pressed;
 		public Graphic targetGraphic { get; set; }
-		public bool interactable { get => m_interactable; set => m_interactable = value; }
+		public bool interactable { get => m_interactable; set { if (value != m_interactable) Check(); m_interactable = value; } }
 		public virtual bool IsInteractable() => m_interactable;
 		public virtual void OnPointerDown(PointerEventData eventData) { if (IsActive() && IsInteractable()) pressed = true; }
 		public virtual void OnPointerUp(PointerEventData eventData) { pressed = false; }
