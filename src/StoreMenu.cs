@@ -230,7 +230,7 @@ public class StoreMenu : Menu
     
     public void ShowGemsSection()
     {
-        HideItems(StoreItemClass.GemPack);
+        HideItems(StoreItemClass.GemPack, except2 : StoreItemClass.Tapjoy);
         HighlightSectionButton("Gems");
     }
 

@@ -174,6 +174,8 @@ public class StoreJobTests
 		Do("click " + ROWS + "ValuableMetal/BuyButton", "frames 2");
 		Assert.Equal(10, Gems());
 		Assert.False(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
+		// The store opens on the gems section, with the offer wall as the Gems tab lists it.
+		Assert.True(Engine.Find(ITEMS + "TapjoyItemPanel(Clone)").activeInHierarchy);
 
 		// Away for the rest of its time: the timer runs out while the game is paused.
 		Do("pause");
