@@ -35,7 +35,7 @@ public class NotificationMenu : Menu
 
     /// <summary>
     /// OK hides before calling the callback, so a callback that opens the menu again is not hidden
-    /// at once.
+    /// at once. The callback is cleared before it runs, so a later OK does not run it again.
     /// </summary>
     private void Start()
     {
@@ -44,7 +44,9 @@ public class NotificationMenu : Menu
             Hide();
             if (okCallback != null)
             {
-                okCallback();
+                Action callback = okCallback;
+                AfterOkCallback();
+                callback();
             }
         });
     }
