@@ -71,12 +71,12 @@ public abstract class StoreItemPanel : IxdeniaBehaviour
         this.item = item;
         this.type = item.TYPE;
         nameText.text = Localization.GetText("STORE_ITEM_NAME_" + type, true);
-        // Panels without any description object fail here, since neither field is set.
-        if (descriptionTextPro == null)
+        // Panels without any description object have neither field set and show no description.
+        if (descriptionText != null)
         {
             descriptionText.text = Localization.GetText("STORE_ITEM_DESCRIPTION_" + type, true);
         }
-        else
+        else if (descriptionTextPro != null)
         {
             descriptionTextPro.text = Localization.GetText("STORE_ITEM_DESCRIPTION_" + type, true);
         }
