@@ -42,6 +42,7 @@ public class AudioPoolManager : MonoBehaviour {
         foreach(var source in futureReleaseAudioSources) {
             ObjectPool.instance.ReleaseObject(source.gameObject);
         }
+        futureReleaseAudioSources.Clear();
     }
 
     public void ReleaseOldAudioSource(AudioSource source) {
