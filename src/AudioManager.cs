@@ -140,6 +140,9 @@ public class AudioManager : IxdeniaBehaviour {
         AudioClip audioClip = GetInstance().GetMusicOfName(musicName);
         AudioSource source = AudioPoolManager.instance.GetNewAudioSource();
         source.outputAudioMixerGroup = GetInstance().musicOutputGroup;
+        // A pooled source may last have played a sound at another pitch or volume.
+        source.pitch = 1f;
+        source.volume = 1f;
         source.loop = loop;
         source.clip = audioClip;
         if (delay != 0f) {
