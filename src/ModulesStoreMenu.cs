@@ -9,7 +9,7 @@ public class ModulesStoreMenu : StoreMenu {
     private Transform emptyPanelTransform;
 
     private void Start() {
-	    Invoke(AddEmptyPanel, 0f);
+	    Invoke(MoveEmptyPanelDown, 0f);
     }
     
     private void AddEmptyPanel() {
