@@ -186,8 +186,8 @@ public class StoreMenu : Menu
     {
         base.Hide();
 
-        // Searches the live hierarchy rather than panels, so it returns null if the disable-ads
-        // panel is not present.
+        // Searches the live hierarchy rather than panels, hidden sections included, so it returns
+        // null if the disable-ads panel is not present.
         StoreItemPanel panel = GetItemPanel(StoreItemType.DisableAds);
 
         if (panel != null)
@@ -204,7 +204,7 @@ public class StoreMenu : Menu
 
     StoreItemPanel GetItemPanel(StoreItemType storeItemType)
     {
-        List<StoreItemPanel> panels = new List<StoreItemPanel>(GetScrollContentTransform().GetComponentsInChildren<StoreItemPanel>());
+        List<StoreItemPanel> panels = new List<StoreItemPanel>(GetScrollContentTransform().GetComponentsInChildren<StoreItemPanel>(true));
 
         StoreItemPanel result = panels.Find(x => x.GetStoreItemType() == storeItemType);
         return result;
