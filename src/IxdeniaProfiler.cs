@@ -82,7 +82,7 @@ public class IxdeniaProfiler
 	public static void LogExecutionsByTicks()
 	{
 		IxdeniaProfilerFunctionExecution[] sortedValues = functionExecutions.Values.ToArray();
-		Array.Sort(sortedValues, (execA, execB) => (int)(execA.totalTicks - execB.totalTicks) );
+		Array.Sort(sortedValues, (execA, execB) => execA.totalTicks.CompareTo(execB.totalTicks) );
 		
 		string logMsg = "Update count: " + updateCount;
 		foreach (IxdeniaProfilerFunctionExecution exec in sortedValues) {
