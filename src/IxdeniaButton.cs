@@ -47,6 +47,8 @@ public class IxdeniaButton : Button {
 
 		base.OnPointerDown (eventData);
 
+		// A tooltip from an earlier press released off the button no longer swallows this one.
+		tooltipShowed = false;
 		if(hasTooltip) {
 			Invoke("ShowTooltip", tooltipThreshold);
 		}
