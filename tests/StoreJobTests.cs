@@ -142,6 +142,11 @@ public class StoreJobTests
 	public void GemsEarnedOnTheOfferWallAreCreditedWhenTheGameComesBack()
 	{
 		StartGame();
+		// The offer wall is asked for, and the game restarts (cheats bar) before it answers.
+		Do("click HUD/MenusBar/StoreButton", "wait 1", "click " + STORE + "Bar/GemsButton", "frames 2");
+		Engine.Click(Engine.Find(ITEMS + "TapjoyItemPanel(Clone)/BuyButton"));
+		CheatsBar.instance.Show();
+		Do("click HUD/CheatsBar/RestartGameButton", "wait 1");
 		Do("click HUD/MenusBar/StoreButton", "wait 1", "click " + STORE + "Bar/GemsButton", "frames 2",
 			"click " + ITEMS + "TapjoyItemPanel(Clone)/BuyButton", "frames 3");
 		TapjoyUnity.Tapjoy.AwardCurrency(30);
@@ -151,6 +156,7 @@ public class StoreJobTests
 		Assert.Equal(30, Gems());
 		Do("wait 4");
 		Assert.Equal(30, Gems());
+		Assert.Equal(30, StatsTracker.GetData().gemsBought);
 		Play.NoErrors();
 	}
 
@@ -172,6 +178,8 @@ public class StoreJobTests
 		Do("click " + ROWS + "ValuableMetal/BuyButton", "frames 2");
 		Assert.Equal(10, Gems());
 		Assert.False(Model.instance.IsBoostActivated(BoostType.ValuableMetal));
+		// The store opens on the gems section, with the offer wall as the Gems tab lists it.
+		Assert.True(Engine.Find(ITEMS + "TapjoyItemPanel(Clone)").activeInHierarchy);
 
 		// Away for the rest of its time: the timer runs out while the game is paused.
 		Do("pause");
