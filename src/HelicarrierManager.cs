@@ -36,8 +36,9 @@ public class HelicarrierManager : IxdeniaBehaviour
         CreateHelicarrier(nextLevel);
 
         // The new helicarrier carries its own WeaponSlotsManager, so the singleton is re-pointed
-        // before slots are rebuilt and weapons are moved into them.
-        WeaponSlotsManager.instance = FindObjectOfType<WeaponSlotsManager>();
+        // before slots are rebuilt and weapons are moved into them. It is taken from the new
+        // helicarrier, since the old one is only destroyed at the end of the frame.
+        WeaponSlotsManager.instance = currentHelicarrier.GetComponentInChildren<WeaponSlotsManager>();
         WeaponSlotsManager.instance.AfterLoadingField(nextLevel);
 
         if (GetCurrentHelicarrierLevel() == 2 || GetCurrentHelicarrierLevel() == 3)

@@ -305,13 +305,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>True when the object, or an object it sits on or under, is to be destroyed at the end of this frame.</summary>
-		internal static bool DestroyQueued(Object obj)
-		{
-			Transform t = obj is Component c ? c.transform : obj is GameObject g ? g.transform : null;
-			for (; t != null; t = t.parent) if (destroyQueue.Exists(e => e.Value <= now + 1e-6 && (e.Key == t.gameObject || e.Key == obj))) return true;
-			return false;
-		}
 		internal static void QueueDestroy(Object obj, double delay) => destroyQueue.Add(new KeyValuePair<Object, double>(obj, now + delay));
 
 		internal static void DestroyNow(Object obj)

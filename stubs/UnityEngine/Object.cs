@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Engine.Clone(original, parent, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Clone(original, null, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Engine.Clone(original, parent, position, rotation);
-		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Engine.FindLive(typeof(T), false)) if (!Engine.DestroyQueued(o)) return (T)o; return null; }
+		public static T FindObjectOfType<T>() where T : Object { foreach (var o in Engine.FindLive(typeof(T), false)) return (T)o; return null; }
 		public static T[] FindObjectsOfType<T>() where T : Object { var r = new List<T>(); foreach (var o in Engine.FindLive(typeof(T), false)) r.Add((T)o); return r.ToArray(); }
 	}
 
