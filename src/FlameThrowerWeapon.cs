@@ -51,9 +51,10 @@ public class FlameThrowerWeapon : Weapon {
 
 	private void EnableAndInvokeDisable ()
 	{
-		// During a cloud transition the cycle stops here; only the transition-end handler relights
-		// the fire.
+		// During a cloud transition the fire stays off and the next try comes after the off time,
+		// so the cycle goes on once the transition has ended.
 		if (CloudTransition.instance.IsOn ()) {
+			Invoke (EnableAndInvokeDisable, laserDisabledTime);
 			return;
 		}
 		ShootFire ();
