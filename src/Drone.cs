@@ -47,12 +47,8 @@ public class Drone : IxdeniaBehaviour
 
 		//the Laser drone has its lasers turned off during map transitions
 		if (GetDroneType () == DroneType.PiercerDrone) {
-			BackgroundManager.onTransitionStart += () => {
-				DisableLasers ();
-			};
-			BackgroundManager.onTransitionEnd += () => {
-				EnableLasers ();
-			};
+			BackgroundManager.onTransitionStart += DisableLasers;
+			BackgroundManager.onTransitionEnd += EnableLasers;
 		}
 	}
 
@@ -129,6 +125,8 @@ public class Drone : IxdeniaBehaviour
 			tweenSequence.destroy ();
 		}
 		IxdeniaTween.use (gameObject).destroy ();
+		BackgroundManager.onTransitionStart -= DisableLasers;
+		BackgroundManager.onTransitionEnd -= EnableLasers;
 	}
 
 	public DroneType GetDroneType ()

@@ -34,14 +34,16 @@ public class EyeOfGodWeapon : Weapon
 		damageFactor = (laserEnabledTime+laserDisabledTime) / laserEnabledTime;
 
 		// Any background transition cuts the laser and schedules the next start.
-		BackgroundManager.onTransitionStart += delegate() {
-			DisableLaserAndInvokeStartShooting ();
-		};
+		BackgroundManager.onTransitionStart += DisableLaserAndInvokeStartShooting;
 
-		BackgroundManager.onTransitionEnd += delegate() {
-			DisableLaserAndInvokeStartShooting ();
-		};
+		BackgroundManager.onTransitionEnd += DisableLaserAndInvokeStartShooting;
 
+	}
+
+	void OnDestroy ()
+	{
+		BackgroundManager.onTransitionStart -= DisableLaserAndInvokeStartShooting;
+		BackgroundManager.onTransitionEnd -= DisableLaserAndInvokeStartShooting;
 	}
 
 	// Use this for initialization

@@ -20,14 +20,16 @@ public class FlameThrowerWeapon : Weapon {
 	{
 		fireParticleSystem = fireParticlesObject.GetComponent<ParticleSystem>();
 
-		BackgroundManager.onTransitionStart += delegate() {
-			StopFire();
-		};
+		BackgroundManager.onTransitionStart += StopFire;
 
-		BackgroundManager.onTransitionEnd += delegate() {
-			ShootFire();
-		};
+		BackgroundManager.onTransitionEnd += ShootFire;
 
+	}
+
+	void OnDestroy()
+	{
+		BackgroundManager.onTransitionStart -= StopFire;
+		BackgroundManager.onTransitionEnd -= ShootFire;
 	}
 	
 	// Use this for initialization

@@ -28,15 +28,17 @@ public class LaserWeapon : Weapon {
 		// (3 + 0.3) / 3 = 1.1.
 		damageFactor = (laserEnabledTime+laserDisabledTime) / laserEnabledTime;
 
-		BackgroundManager.onTransitionStart += delegate() {
-			DisableLasers ();
-		};
+		BackgroundManager.onTransitionStart += DisableLasers;
 
-		BackgroundManager.onTransitionEnd += delegate() {
-			EnableLasers ();
-		};
+		BackgroundManager.onTransitionEnd += EnableLasers;
 
     }
+
+	void OnDestroy()
+	{
+		BackgroundManager.onTransitionStart -= DisableLasers;
+		BackgroundManager.onTransitionEnd -= EnableLasers;
+	}
 
 	void Test()
 	{

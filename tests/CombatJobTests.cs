@@ -134,6 +134,35 @@ public class CombatJobTests
 		Play.NoErrors();
 	}
 
+	[Fact]
+	public void BeamWeaponsFireAgainAfterAZoneChangeAndAResetLeavesNoneOfThemListening()
+	{
+		string saveFolder = PreparedSave(30);
+		StorageData data = StorageManager.data;
+		data.lastUnlockedSector = 31;
+		data.isAutonextSectorOn = false;
+		WeaponType[] beams = { WeaponType.FlameThrower, WeaponType.EyeOfGod, WeaponType.LaserBurst };
+		for (int i = 0; i < beams.Length; i++)
+		{
+			data.weaponStorablesByType[beams[i]] = new WeaponStorable(1, WeaponModel.GetEmptyModulesBySlotIndex(), "WeaponSlot (" + (i + 1) + ")", false, 0, new IxdeniaNumber(0));
+		}
+		StorageManager.Store();
+		Play.Start(saveFolder);
+		WeaponModel flameThrower = Model.instance.GetWeaponsModel().GetWeaponModel(WeaponType.FlameThrower);
+
+		// The clouds of the zone change last 4.1 s; then the flame thrower burns the new wave again.
+		Play.Do("click HUD/SectorsBar/NextButton", "wait 6");
+		IxdeniaNumber damage = flameThrower.GetDamageDealtSinceBeginning();
+		Play.Do("wait 4");
+		Assert.True(flameThrower.GetDamageDealtSinceBeginning() > damage);
+
+		// The reset destroys the weapons before its own clouds end.
+		Play.Do("click HUD/MenusBar/FreedomFightersButton", "wait 1", "click HUD/SlideUpPanel/FreedomFightersMenu/PrestigeButton",
+			"click HUD/ResetConfirmMenu/ConfirmButton", "wait 5");
+		Assert.Equal(1, Model.instance.GetSector());
+		Play.NoErrors();
+	}
+
 	// Rules the jobs rest on.
 
 	[Fact]
