@@ -78,6 +78,10 @@ public class EyeOfGodWeapon : Weapon
 
 	private void DisableLaserAndInvokeStartShooting ()
 	{
+		// A transition may cut the laser while its stop or its next start is already scheduled;
+		// only the start scheduled here is kept, so one fire/idle cycle goes on.
+		CancelInvoke (DisableLaserAndInvokeStartShooting);
+		CancelInvoke (StartShooting);
 		animator.SetBool (IS_SHOOTING_PARAMETER_NAME, false);
 		laserEnabled = false;
 
