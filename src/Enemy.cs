@@ -28,12 +28,15 @@ public class Enemy : MonoBehaviour
 		// An enemy whose center equals Vector3.zero loses no HP, but the damage is still added to
 		// the weapon's running total below.
 		if (GetCenterPosition () != Vector3.zero) {
+			// An enemy already at 0 HP died earlier in this frame and waits for its destroy, so a
+			// further hit does not report its death again.
+			bool wasAlive = (IxdeniaNumber)m_hpBarGraphic.GetCurrentHP () > (IxdeniaNumber)0;
 			m_hpBarGraphic.TakeDamage (damage);
 			EnemyManager.instance.EnemyDamage ();
 
 			// Report the death first, because it removes the enemy from the wave and may advance
 			// it. Explode next, while the center position is still readable.
-			if ((IxdeniaNumber)m_hpBarGraphic.GetCurrentHP () <= (IxdeniaNumber)0) {
+			if (wasAlive && (IxdeniaNumber)m_hpBarGraphic.GetCurrentHP () <= (IxdeniaNumber)0) {
 				EnemyManager.instance.OnEnemyDeath (this, killerWeaponType, isDrone);
 				Explode ();
 				KillEnemy ();

@@ -106,6 +106,12 @@ public class CombatJobTests
 		IxdeniaNumber money = Model.instance.CalculateMoneyPerKill(WeaponType.MachineGun) * kills;
 		Assert.True(Model.instance.GetMoney() == money, Model.instance.GetMoney() + " for " + kills + " kills");
 		Assert.Contains("\"" + NumberConverter.Convert(money) + "\"", Shown("HUD/MoneyBar"));
+
+		// A second hit in the frame of the killing one (the enemy goes at the frame's end) is no second kill.
+		Enemy enemy = Object.FindObjectsOfType<Enemy>()[0];
+		enemy.TakeDamage(enemy.GetHP(), WeaponType.MachineGun);
+		enemy.TakeDamage(1, WeaponType.MachineGun);
+		Assert.Equal(kills + 1, Model.instance.GetWeaponsModel().GetWeaponModel(WeaponType.MachineGun).GetKills());
 		Play.NoErrors();
 	}
 
