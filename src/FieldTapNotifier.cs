@@ -39,9 +39,11 @@ public class FieldTapNotifier : MonoBehaviour
                 // active area child can register a tap.
                 if (Physics.Raycast(ray, 10000f, layer_mask) && !IxdeniaEventSystem.IsPointerOverUI())
                 {
-                    // Throws if nothing has subscribed yet, since the event is invoked without a
-                    // null check.
-                    TapEvent();
+                    // Nobody may be listening, e.g. before the field's start subscribes.
+                    if (TapEvent != null)
+                    {
+                        TapEvent();
+                    }
                 }
             }
             
