@@ -27,7 +27,6 @@ public class LaserShot : IxdeniaBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		weaponModel = Proxy.instance.GetWeaponModel(weaponType);
 		lineRenderer.SetPosition(0, Vector3.zero);
 	}
 
@@ -95,6 +94,9 @@ public class LaserShot : IxdeniaBehaviour
 
 	private void DealDamage (Enemy enemy)
 	{	
+		// Read at each hit: the weapon sets weaponType in its own Start, which may run after this
+		// beam's.
+		weaponModel = Proxy.instance.GetWeaponModel(weaponType);
 		IxdeniaNumber totalDamageToEnemy;
 		if (Random.value < weaponModel.GetCriticalChance ()) {
 			totalDamageToEnemy = weaponModel.CalculateCriticalDamage ();
