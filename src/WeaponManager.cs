@@ -94,7 +94,7 @@ public class WeaponManager : IxdeniaBehaviour {
 	// boss have to be targeted last
 
 	List<ShooterComponent> GetShootersTargetingEnemy (List<ShooterComponent> shooters, GameObject enemy) {
-		return shooters.FindAll(((ShooterComponent shooter) => shooter.GetTarget() == enemy));
+		return shooters.FindAll(((ShooterComponent shooter) => shooter != null && shooter.GetTarget() == enemy));
 	}
 
 	/// <summary>
@@ -118,7 +118,7 @@ public class WeaponManager : IxdeniaBehaviour {
 	/// Assumes a primary turret is in the list; if none is found the Destroy call fails.
 	/// </summary>
 	public void DestroyAndCreatePrimaryTurret () {
-		ShooterComponent primaryTurretShooter = this.shooters.Find(((ShooterComponent x) => x.GetWeapon() != null && x.GetWeapon().GetWeaponType() == WeaponType.PrimaryTurret));
+		ShooterComponent primaryTurretShooter = this.shooters.Find(((ShooterComponent x) => x != null && x.GetWeapon() != null && x.GetWeapon().GetWeaponType() == WeaponType.PrimaryTurret));
 		this.shooters.Remove(primaryTurretShooter);
 		UnityEngine.Object.Destroy(primaryTurretShooter.gameObject);
 		this.CreatePrimaryTurret();
