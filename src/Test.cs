@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Places this object at the mouse's screen position, in pixels, each frame.
+/// Places this object at the mouse's screen position, in pixels, at depth 10, each frame.
 /// </summary>
 public class Test : MonoBehaviour {
 
@@ -15,7 +15,7 @@ public class Test : MonoBehaviour {
         print("update");
         Vector3 mousePos = Input.mousePosition;
         mousePos.z = 10;
-        transform.position = Input.mousePosition;
+        transform.position = mousePos;
 
     }
 }
