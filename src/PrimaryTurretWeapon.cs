@@ -39,6 +39,7 @@ public class PrimaryTurretWeapon : Weapon
 	#region PRIVATE_METHODS	
 	private void OnDestroy()
 	{
+		FieldTapNotifier.instance.TapEvent -= Shoot;
 	}
 
 	protected override void ShootAndScheduleNextShot()
