@@ -80,7 +80,10 @@ public class WeaponVisualsControler : MonoBehaviour
             {
                 for (int i = 0; i < particleSystems.Count; i++)
                 {
-                    particleSystems[i].Stop(withChildren, stopAction);
+                    if (particleSystems[i] != null)
+                    {
+                        particleSystems[i].Stop(withChildren, stopAction);
+                    }
                 }
             }
         }
