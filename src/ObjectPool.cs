@@ -170,6 +170,8 @@ public class ObjectPoolItem
 {
 	private readonly string prefabName;
 	private readonly GameObject prefab;
+	// True when prefab is the pool's own inactive copy, made by name, which CleanUp destroys too.
+	private readonly bool ownsPrefab;
 
 	private List<GameObject> inUse = new List<GameObject>();
 	private IxdeniaStack<GameObject> availables = new IxdeniaStack<GameObject>();
@@ -188,6 +190,7 @@ public class ObjectPoolItem
 		this.prefab = IxdeniaBehaviour.InstantiateFromPrefab(prefabName, null);
 		this.prefab.name = "__" + prefabName;
 		this.DeactivateObject(prefab);
+		this.ownsPrefab = true;
 
 		for (int i = 0; i < poolSize; i++)
 		{
@@ -295,6 +298,11 @@ public class ObjectPoolItem
 		foreach (GameObject availablesInstance in this.availables)
 		{
 			GameObject.Destroy(availablesInstance);
+		}
+
+		if (ownsPrefab)
+		{
+			GameObject.Destroy(prefab);
 		}
 	}
 
