@@ -222,10 +222,10 @@ public class WeaponManager : IxdeniaBehaviour {
 	}
 
 	/// <summary>
-	/// Assumes exactly one entry is the primary turret; drone shooters and null entries are also
-	/// counted.
+	/// Assumes exactly one weapon is the primary turret; drone shooters and null entries take no
+	/// slot and are not counted.
 	/// </summary>
 	public int GetNonPrimaryWeaponCount () {
-		return this.shooters.Count - 1;
+		return this.GetAllWeaponTypes().Count - 1;
 	}
 }

@@ -56,7 +56,14 @@ public class WeaponJobTests
 	[Fact]
 	public void BuyAWeaponInTheWeaponsMenuAndPlaceItOnASlot()
 	{
-		StartGame(100);
+		// The last free slot, with a drone flying (drones take no slot), far enough that nothing dies meanwhile.
+		StartGame(100, data =>
+		{
+			data.sector = data.lastUnlockedSector = 101;
+			data.isStoreItemBought[StoreItemType.ReaperDrone] = true;
+			WeaponType[] placed = { WeaponType.PlasmaRepeater, WeaponType.Howitzer, WeaponType.RocketLauncher, WeaponType.MagneticFlak, WeaponType.EMP };
+			for (int i = 0; i < placed.Length; i++) Place(data, placed[i], i + 1);
+		});
 		Play.Do("click HUD/MenusBar/MainWeaponsButton", "wait 1");
 		string price = Text(Panels + "MachineGun/UnboughtPanel/BuyButton/Text");
 
