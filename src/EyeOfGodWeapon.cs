@@ -34,14 +34,16 @@ public class EyeOfGodWeapon : Weapon
 		damageFactor = (laserEnabledTime+laserDisabledTime) / laserEnabledTime;
 
 		// Any background transition cuts the laser and schedules the next start.
-		BackgroundManager.onTransitionStart += delegate() {
-			DisableLaserAndInvokeStartShooting ();
-		};
+		BackgroundManager.onTransitionStart += DisableLaserAndInvokeStartShooting;
 
-		BackgroundManager.onTransitionEnd += delegate() {
-			DisableLaserAndInvokeStartShooting ();
-		};
+		BackgroundManager.onTransitionEnd += DisableLaserAndInvokeStartShooting;
 
+	}
+
+	void OnDestroy ()
+	{
+		BackgroundManager.onTransitionStart -= DisableLaserAndInvokeStartShooting;
+		BackgroundManager.onTransitionEnd -= DisableLaserAndInvokeStartShooting;
 	}
 
 	// Use this for initialization
@@ -76,6 +78,10 @@ public class EyeOfGodWeapon : Weapon
 
 	private void DisableLaserAndInvokeStartShooting ()
 	{
+		// A transition may cut the laser while its stop or its next start is already scheduled;
+		// only the start scheduled here is kept, so one fire/idle cycle goes on.
+		CancelInvoke (DisableLaserAndInvokeStartShooting);
+		CancelInvoke (StartShooting);
 		animator.SetBool (IS_SHOOTING_PARAMETER_NAME, false);
 		laserEnabled = false;
 

@@ -20,14 +20,16 @@ public class FlameThrowerWeapon : Weapon {
 	{
 		fireParticleSystem = fireParticlesObject.GetComponent<ParticleSystem>();
 
-		BackgroundManager.onTransitionStart += delegate() {
-			StopFire();
-		};
+		BackgroundManager.onTransitionStart += StopFire;
 
-		BackgroundManager.onTransitionEnd += delegate() {
-			ShootFire();
-		};
+		BackgroundManager.onTransitionEnd += ShootFire;
 
+	}
+
+	void OnDestroy()
+	{
+		BackgroundManager.onTransitionStart -= StopFire;
+		BackgroundManager.onTransitionEnd -= ShootFire;
 	}
 	
 	// Use this for initialization
@@ -51,9 +53,10 @@ public class FlameThrowerWeapon : Weapon {
 
 	private void EnableAndInvokeDisable ()
 	{
-		// During a cloud transition the cycle stops here; only the transition-end handler relights
-		// the fire.
+		// During a cloud transition the fire stays off and the next try comes after the off time,
+		// so the cycle goes on once the transition has ended.
 		if (CloudTransition.instance.IsOn ()) {
+			Invoke (EnableAndInvokeDisable, laserDisabledTime);
 			return;
 		}
 		ShootFire ();

@@ -94,7 +94,7 @@ public class WeaponManager : IxdeniaBehaviour {
 	// boss have to be targeted last
 
 	List<ShooterComponent> GetShootersTargetingEnemy (List<ShooterComponent> shooters, GameObject enemy) {
-		return shooters.FindAll(((ShooterComponent shooter) => shooter.GetTarget() == enemy));
+		return shooters.FindAll(((ShooterComponent shooter) => shooter != null && shooter.GetTarget() == enemy));
 	}
 
 	/// <summary>
@@ -118,7 +118,7 @@ public class WeaponManager : IxdeniaBehaviour {
 	/// Assumes a primary turret is in the list; if none is found the Destroy call fails.
 	/// </summary>
 	public void DestroyAndCreatePrimaryTurret () {
-		ShooterComponent primaryTurretShooter = this.shooters.Find(((ShooterComponent x) => x.GetWeapon() != null && x.GetWeapon().GetWeaponType() == WeaponType.PrimaryTurret));
+		ShooterComponent primaryTurretShooter = this.shooters.Find(((ShooterComponent x) => x != null && x.GetWeapon() != null && x.GetWeapon().GetWeaponType() == WeaponType.PrimaryTurret));
 		this.shooters.Remove(primaryTurretShooter);
 		UnityEngine.Object.Destroy(primaryTurretShooter.gameObject);
 		this.CreatePrimaryTurret();
@@ -222,10 +222,10 @@ public class WeaponManager : IxdeniaBehaviour {
 	}
 
 	/// <summary>
-	/// Assumes exactly one entry is the primary turret; drone shooters and null entries are also
-	/// counted.
+	/// Assumes exactly one weapon is the primary turret; drone shooters and null entries take no
+	/// slot and are not counted.
 	/// </summary>
 	public int GetNonPrimaryWeaponCount () {
-		return this.shooters.Count - 1;
+		return this.GetAllWeaponTypes().Count - 1;
 	}
 }

@@ -106,6 +106,12 @@ public class CombatJobTests
 		IxdeniaNumber money = Model.instance.CalculateMoneyPerKill(WeaponType.MachineGun) * kills;
 		Assert.True(Model.instance.GetMoney() == money, Model.instance.GetMoney() + " for " + kills + " kills");
 		Assert.Contains("\"" + NumberConverter.Convert(money) + "\"", Shown("HUD/MoneyBar"));
+
+		// A second hit in the frame of the killing one (the enemy goes at the frame's end) is no second kill.
+		Enemy enemy = Object.FindObjectsOfType<Enemy>()[0];
+		enemy.TakeDamage(enemy.GetHP(), WeaponType.MachineGun);
+		enemy.TakeDamage(1, WeaponType.MachineGun);
+		Assert.Equal(kills + 1, Model.instance.GetWeaponsModel().GetWeaponModel(WeaponType.MachineGun).GetKills());
 		Play.NoErrors();
 	}
 
@@ -131,6 +137,35 @@ public class CombatJobTests
 		Assert.Contains("\"Zone 2\"", bar);
 		Assert.True(Engine.Find("HUD/SectorsBar/AutonextButton/On").activeSelf);
 		Assert.True(StorageManager.data.isAutonextSectorOn);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BeamWeaponsFireAgainAfterAZoneChangeAndAResetLeavesNoneOfThemListening()
+	{
+		string saveFolder = PreparedSave(30);
+		StorageData data = StorageManager.data;
+		data.lastUnlockedSector = 31;
+		data.isAutonextSectorOn = false;
+		WeaponType[] beams = { WeaponType.FlameThrower, WeaponType.EyeOfGod, WeaponType.LaserBurst };
+		for (int i = 0; i < beams.Length; i++)
+		{
+			data.weaponStorablesByType[beams[i]] = new WeaponStorable(1, WeaponModel.GetEmptyModulesBySlotIndex(), "WeaponSlot (" + (i + 1) + ")", false, 0, new IxdeniaNumber(0));
+		}
+		StorageManager.Store();
+		Play.Start(saveFolder);
+		WeaponModel flameThrower = Model.instance.GetWeaponsModel().GetWeaponModel(WeaponType.FlameThrower);
+
+		// The clouds of the zone change last 4.1 s; then the flame thrower burns the new wave again.
+		Play.Do("click HUD/SectorsBar/NextButton", "wait 6");
+		IxdeniaNumber damage = flameThrower.GetDamageDealtSinceBeginning();
+		Play.Do("wait 4");
+		Assert.True(flameThrower.GetDamageDealtSinceBeginning() > damage);
+
+		// The reset destroys the weapons before its own clouds end.
+		Play.Do("click HUD/MenusBar/FreedomFightersButton", "wait 1", "click HUD/SlideUpPanel/FreedomFightersMenu/PrestigeButton",
+			"click HUD/ResetConfirmMenu/ConfirmButton", "wait 5");
+		Assert.Equal(1, Model.instance.GetSector());
 		Play.NoErrors();
 	}
 
