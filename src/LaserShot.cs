@@ -27,6 +27,7 @@ public class LaserShot : IxdeniaBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		weaponModel = Proxy.instance.GetWeaponModel(weaponType);
 		lineRenderer.SetPosition(0, Vector3.zero);
 	}
 

@@ -56,14 +56,7 @@ public class WeaponJobTests
 	[Fact]
 	public void BuyAWeaponInTheWeaponsMenuAndPlaceItOnASlot()
 	{
-		// The last free slot, with a drone flying (drones take no slot), far enough that nothing dies meanwhile.
-		StartGame(100, data =>
-		{
-			data.sector = data.lastUnlockedSector = 101;
-			data.isStoreItemBought[StoreItemType.ReaperDrone] = true;
-			WeaponType[] placed = { WeaponType.PlasmaRepeater, WeaponType.Howitzer, WeaponType.RocketLauncher, WeaponType.MagneticFlak, WeaponType.EMP };
-			for (int i = 0; i < placed.Length; i++) Place(data, placed[i], i + 1);
-		});
+		StartGame(100);
 		Play.Do("click HUD/MenusBar/MainWeaponsButton", "wait 1");
 		string price = Text(Panels + "MachineGun/UnboughtPanel/BuyButton/Text");
 
@@ -72,6 +65,17 @@ public class WeaponJobTests
 		Assert.Equal(price, NumberConverter.Convert(new IxdeniaNumber(100) - Money()));
 		Assert.Equal(WeaponType.MachineGun, InSlot(0));
 		Assert.Equal(1, Weapon(WeaponType.MachineGun).GetLevel());
+		Play.NoErrors();
+
+		// The last free slot can be bought for with a drone flying: drones take no slot.
+		StartGame(new IxdeniaNumber("1e6"), data =>
+		{
+			data.isStoreItemBought[StoreItemType.ReaperDrone] = true;
+			WeaponType[] placed = { WeaponType.PlasmaRepeater, WeaponType.Howitzer, WeaponType.RocketLauncher, WeaponType.MagneticFlak, WeaponType.EMP };
+			for (int i = 0; i < placed.Length; i++) Place(data, placed[i], i + 1);
+		});
+		Assert.Equal("", Play.Do("click HUD/MenusBar/MainWeaponsButton", "wait 1", "click " + Panels + "MachineGun/UnboughtPanel/BuyButton", "tap " + Slots + "WeaponSlot (0)"));
+		Assert.Equal(WeaponType.MachineGun, InSlot(0));
 		Play.NoErrors();
 	}
 
