@@ -65,11 +65,11 @@ public class ConfigurationUpdateValues : GDocReaderBase
                 if (typeName != null)
                 {
                     // Type names other than int, float and string are ignored without a message.
-                    // float.Parse reads a dot as the decimal separator, whatever the device's culture.
+                    // Numbers are read in the invariant culture (a dot as the decimal separator), whatever the device's culture.
                     switch (typeName)
                     {
                         case "int":
-                            field.SetValue(asset, int.Parse(row[2].Value));
+                            field.SetValue(asset, int.Parse(row[2].Value, CultureInfo.InvariantCulture));
                             break;
                         case "float":
                             field.SetValue(asset, float.Parse(row[2].Value, CultureInfo.InvariantCulture));
@@ -81,7 +81,7 @@ public class ConfigurationUpdateValues : GDocReaderBase
                 }
             } catch 
             {
-                Debug.Log("Configuration variable is in spreadsheet but not in code: " + row[0].Value);
+                Debug.Log((field == null ? "Configuration variable is in spreadsheet but not in code: " : "Configuration variable could not be read: ") + row[0].Value);
                 continue;
             }
         }

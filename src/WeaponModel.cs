@@ -41,10 +41,6 @@ public class WeaponModel {
         // Every slot from 0 to MAX_MODULE_COUNT - 1 exists as a key holding null, so slot lookups
         // never miss a key and an empty slot is a null value.
         modulesBySlotIndex = GetEmptyModulesBySlotIndex();
-
-        // TYPE still holds its default value here, because it is set after construction, so this
-        // reports the first enum value with a multiplier of 1.
-        Proxy.instance.OnGeneralWeaponBuyMultiplierChange(TYPE, 1);
     }
 
     // this class is build to work only with WeaponTypes which are numbered from 0 to n

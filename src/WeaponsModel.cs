@@ -32,6 +32,7 @@ public class WeaponsModel  {
 				weapon = new WeaponModel ();
 			}
             weapon.TYPE = weaponType;
+			Proxy.instance.OnGeneralWeaponBuyMultiplierChange(weaponType, 1);
 			weapon.FetchValues ();
 			weapon.SetBaseValues ();
 
