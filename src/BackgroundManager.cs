@@ -174,7 +174,6 @@ public class BackgroundManager : IxdeniaBehaviour {
             fogIntensitySequence = null;
         }
 
-        ZoneInformation zoneInfo = zones[backgroundIndex];
         // Each completion callback clears its field, so a later call never destroys a finished
         // sequence.
         brightnessSequence = IxdeniaTween.use(() => { return backgroundMaterial.GetFloat("_Brightness"); }, (f) => { backgroundMaterial.SetFloat("_Brightness", f); })

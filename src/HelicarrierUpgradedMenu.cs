@@ -28,8 +28,8 @@ public class HelicarrierUpgradedMenu : Menu
         int slotCount = HelicarrierManager.GetHelicarrierSlotCount(helicarrierLevel);
         Dictionary<string, string> replacements = new Dictionary<string, string>();
         replacements["SLOTS"] = "" + slotCount;
-        string comeText = Localization.GetText("HELICARRIER_UPGRADED_DESCRIPTION", replacements);
-        SetText("DescriptionText", comeText);
+        string descriptionText = Localization.GetText("HELICARRIER_UPGRADED_DESCRIPTION", replacements);
+        SetText("DescriptionText", descriptionText);
         AudioManager.PlaySound(SoundEffectName.reward, false);
     }
 

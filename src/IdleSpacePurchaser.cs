@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -24,5 +23,4 @@ public class IdleSpacePurchaser : IxdeniaPurchaser
 		Init();
 	}
 
-	private static Action eh;
 }

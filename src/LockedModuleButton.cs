@@ -27,9 +27,9 @@ public class LockedModuleButton : IxdeniaButton
                     throw new UnityException();
             }
             replacements["LEVEL"] = "" + levelToUnlock;
-            string comeText = Localization.GetText("UNLOCKED_AT_LEVEL", replacements);
+            string tooltipText = Localization.GetText("UNLOCKED_AT_LEVEL", replacements);
             // Shows a tooltip with the unlock level, for example "50" for Slot1.
-            TooltipController.AddTooltip(comeText, true, gameObject);
+            TooltipController.AddTooltip(tooltipText, true, gameObject);
         }));
     }
 

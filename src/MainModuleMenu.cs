@@ -61,8 +61,7 @@ public class MainModuleMenu : ModuleMenu
     {
         Dictionary<string, string> replacements = new Dictionary<string, string>();
         replacements["GEMS"] = "" + GetModuleDiscardPrice();
-        string comeText = Localization.GetText("DISCARD_MODULE_CONFIRM", replacements);
-        return comeText;
+        return Localization.GetText("DISCARD_MODULE_CONFIRM", replacements);
     }
 
     private int GetModuleDiscardPrice()

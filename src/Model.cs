@@ -364,9 +364,7 @@ public class Model : IxdeniaBehaviour
             return IxdeniaUtils.ParseMathEquation(equationStr, parameters);
         }
         else {
-            IxdeniaNumber moneyPerKillBaseInstance = new IxdeniaNumber(1.9f);
-
-            return moneyPerKillBaseInstance.Pow(sector - 1);
+            return new IxdeniaNumber(1.9f).Pow(sector - 1);
         }
     }
 
@@ -390,14 +388,12 @@ public class Model : IxdeniaBehaviour
     }
 
     public IxdeniaNumber GetMoneyPerDroneKill(){
-        IxdeniaNumber moneyPerKill = moneyPerKillBase;
-        return moneyPerKill;
+        return moneyPerKillBase;
     }
 
     // CHEAT
     public void CheatAddMoreMoney(){
-        var num = new IxdeniaNumber(10);
-        AddMoney(num.Pow(100));
+        AddMoney(new IxdeniaNumber(10).Pow(100));
         Proxy.instance.OnMoneyChange(money);
     }
 

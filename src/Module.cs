@@ -19,8 +19,7 @@ public class Module
         string scopeName = SCOPE.ToString().ToUpper();
         replacements["SCOPE"] = Localization.GetText(scopeName, true);
         replacements["BUFF"] = GetBuffName();
-        string comeText = Localization.GetText("MODULE_NAME", replacements);
-        return comeText;
+        return Localization.GetText("MODULE_NAME", replacements);
     }
 
     public string GetBuffName()
@@ -41,8 +40,7 @@ public class Module
         replacements["SCOPE_DESCRIPTION"] = scopeDescription;
         // The "x" prefix is put before the localized description and is not part of the key's
         // text.
-        string comeText = "x" + Localization.GetText("MODULE_DESCRIPTION", replacements);
-        return comeText;
+        return "x" + Localization.GetText("MODULE_DESCRIPTION", replacements);
     }
 
     public string GetUniqueKey()

@@ -335,7 +335,6 @@ public class ReassembliesModel
 
     private ReassemblyBuffType GetReassemblyBuff(WeaponType weaponType, int reassemblyNumber)
     {
-        int weaponLevel = GetWeaponLevel(weaponType);
         string equation = GetEquation(weaponType, reassemblyNumber);
         ReassemblyBuffType buff = GetBuff(equation);
 
@@ -344,7 +343,6 @@ public class ReassembliesModel
 
     public float GetReassemblyValue(WeaponType weaponType, int reassemblyNumber)
     {
-        int weaponLevel = GetWeaponLevel(weaponType);
         string equation = GetEquation(weaponType, reassemblyNumber);
         float value = GetValue(equation);
 

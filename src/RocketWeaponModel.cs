@@ -16,8 +16,7 @@ public class RocketWeaponModel : WeaponModel
     public float GetExplosionRadius()
     {
         float radius = ROCKET_EXPLOSION_RADIUS;
-        IxdeniaNumber radiusIxdenia = Model.instance.GetReassembliesModel().Operate(radius, ReassemblyBuffType.AOE, TYPE);
-        radius = radiusIxdenia.GetFloat();
+        radius = Model.instance.GetReassembliesModel().Operate(radius, ReassemblyBuffType.AOE, TYPE).GetFloat();
         radius = Model.instance.GetFreedomFightersModel().Operate(radius, FreedomFighterBuffType.AoeRadius).GetFloat();
         return radius;
     }

@@ -36,8 +36,7 @@ public class ShooterComponent : IxdeniaBehaviour
 
     public void PrestigeReset()
     {
-        GameObject newTarget = WeaponManager.instance.GetNewTarget(this);
-        this.SetTarget(newTarget);
+        this.SetTarget(WeaponManager.instance.GetNewTarget(this));
 
         // A second request 0.5 s later replaces the target picked just above.
         this.Invoke(new Action(delegate
@@ -144,8 +143,7 @@ public class ShooterComponent : IxdeniaBehaviour
 		if (drone == null)
 		{
             WeaponModel weaponModel = this.GetComponent<Weapon>().GetModel();
-            IxdeniaNumber shotDamage = weaponModel.GetTotalDamage();
-			shot.SetDamage(shotDamage);
+			shot.SetDamage(weaponModel.GetTotalDamage());
 			shot.SetSpeedAndDirection( weaponModel.GetShotSpeed() , shotDirection);
             // Only RocketWeaponModel sets blast values, and then the prefab needs a Rocket
             // component.

@@ -16,7 +16,7 @@ public class StartUpScript : MonoBehaviour {
         Application.targetFrameRate = 30;
         started = true;
         // Loads every UpdateableScriptableObject so that FindObjectsOfTypeAll below can find them.
-        var resources = Resources.LoadAll(string.Empty, typeof(UpdateableScriptableObject));
+        Resources.LoadAll(string.Empty, typeof(UpdateableScriptableObject));
         var screens = Resources.FindObjectsOfTypeAll(typeof(UpdateableScriptableObject));
         foreach (UpdateableScriptableObject screen in screens) {
             // Only debug builds with androidAutoUpdate refresh, and each update is awaited before
@@ -25,7 +25,6 @@ public class StartUpScript : MonoBehaviour {
                 yield return screen.UpdateValues();
             }
         }
-        float time1 = Time.time;
         float totalProgress = 0;
         float hudProgress = 0;
         float fieldProgress = 0;
@@ -40,7 +39,6 @@ public class StartUpScript : MonoBehaviour {
             progressBarFill.localScale = new Vector2(totalProgress, 1);
             yield return null;
         }
-        float time2 = Time.time;
 
         AsyncOperation fieldAsyncLoad = SceneManager.LoadSceneAsync("Field", LoadSceneMode.Additive);
         while (!fieldAsyncLoad.isDone) {
@@ -52,7 +50,6 @@ public class StartUpScript : MonoBehaviour {
 
         // Runs after Field has finished loading and before Background starts.
         FieldStartUp.AfterLoadingField();
-        float time3 = Time.time;
         AsyncOperation backgroundAsyncLoad = SceneManager.LoadSceneAsync("Background", LoadSceneMode.Additive);
 
         while (!backgroundAsyncLoad.isDone) {
@@ -61,7 +58,6 @@ public class StartUpScript : MonoBehaviour {
             progressBarFill.localScale = new Vector2(totalProgress, 1);
             yield return null;
         }
-        float time4 = Time.time;
         loadingScreen.SetActive(false);
 
         Destroy(canvas);

@@ -133,10 +133,8 @@ public class WeaponManager : IxdeniaBehaviour {
 	}
 
 	public void CreatePrimaryTurret () {
-		PrefabManager prefabManager = PrefabManager.instance;
-
 		GameObject primaryTurretInstance;
-		GameObject primaryTurretPrefab = prefabManager.GetPrefab(WeaponType.PrimaryTurret.ToString());
+		GameObject primaryTurretPrefab = PrefabManager.instance.GetPrefab(WeaponType.PrimaryTurret.ToString());
 		// The prefab's own position is only a start; the turret is moved under the spawn point
 		// next.
 		primaryTurretInstance = (GameObject)GameObject.Instantiate(primaryTurretPrefab, primaryTurretPrefab.transform.position, Quaternion.identity);

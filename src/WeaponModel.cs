@@ -273,8 +273,7 @@ public class WeaponModel {
 
         float fireRate;
 
-        IxdeniaNumber freedomFireRate = Model.instance.GetFreedomFightersModel().Operate(FIRE_RATE, FreedomFighterBuffType.FiringSpeed);
-        fireRate = freedomFireRate.GetFloat();
+        fireRate = Model.instance.GetFreedomFightersModel().Operate(FIRE_RATE, FreedomFighterBuffType.FiringSpeed).GetFloat();
 
         fireRate = Model.instance.GetReassembliesModel().Operate(fireRate, ReassemblyBuffType.Speed, TYPE).GetFloat();
 
@@ -288,8 +287,7 @@ public class WeaponModel {
 
         float shotSpeed;
 
-        IxdeniaNumber freedomShotSpeed = Model.instance.GetFreedomFightersModel().Operate(SHOT_SPEED, FreedomFighterBuffType.FiringSpeed);
-        shotSpeed = freedomShotSpeed.GetFloat();
+        shotSpeed = Model.instance.GetFreedomFightersModel().Operate(SHOT_SPEED, FreedomFighterBuffType.FiringSpeed).GetFloat();
 
         shotSpeed = Model.instance.GetReassembliesModel().Operate(shotSpeed, ReassemblyBuffType.Speed, TYPE).GetFloat();
 
