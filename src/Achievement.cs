@@ -32,10 +32,10 @@ public class Achievement : IxdeniaObject {
 			if ( IsIntType( this ) ) {
 				// A nonzero float count on an int-type achievement is moved into countInt, then
 				// cleared and saved, so the move happens only once.
-				if ( storable.count > (IxdeniaNumber)0f ) {
+				if ( storable.count > 0f ) {
 					countInt = Mathf.FloorToInt( storable.count.GetFloat( ) );
 					storable.countInt = countInt;
-					storable.count = (IxdeniaNumber)0f;
+					storable.count = 0f;
 					StorageManager.Store( );
 				} else {
 					countInt = storable.countInt;
@@ -67,7 +67,7 @@ public class Achievement : IxdeniaObject {
 		for ( int i = 0; i < COUNTS_TO_REACH_TIER.Count; i++ ) {
 			IxdeniaNumber countToReachThisTier = COUNTS_TO_REACH_TIER[i];
 			if ( IsIntType( this ) ) {
-				if ( (IxdeniaNumber)countInt < countToReachThisTier ) {
+				if ( countInt < countToReachThisTier ) {
 					// Returns -1 when even tier 0 has not been reached.
 					return i - 1;
 				}

@@ -9,9 +9,9 @@ public class AchievementStorable {
 	public IxdeniaNumber bestCountInThisRun;
 
 	public AchievementStorable( ) {
-		count = (IxdeniaNumber)0f;
+		count = 0f;
 		countInt = 0;
-		bestCountInThisRun = (IxdeniaNumber)0f;
+		bestCountInThisRun = 0f;
 		hasCollectedTierReward = new List<bool>( );
 		// One flag per tier, all uncollected, so Achievement can index every tier.
 		for ( int i = 0; i < ModelConfiguration.data.ACHIEVEMENT_TIERS_COUNT; i++ ) {

@@ -30,13 +30,13 @@ public class Enemy : MonoBehaviour
 		if (GetCenterPosition () != Vector3.zero) {
 			// An enemy already at 0 HP died earlier in this frame and waits for its destroy, so a
 			// further hit does not report its death again.
-			bool wasAlive = (IxdeniaNumber)m_hpBarGraphic.GetCurrentHP () > (IxdeniaNumber)0;
+			bool wasAlive = m_hpBarGraphic.GetCurrentHP () > 0;
 			m_hpBarGraphic.TakeDamage (damage);
 			EnemyManager.instance.EnemyDamage ();
 
 			// Report the death first, because it removes the enemy from the wave and may advance
 			// it. Explode next, while the center position is still readable.
-			if (wasAlive && (IxdeniaNumber)m_hpBarGraphic.GetCurrentHP () <= (IxdeniaNumber)0) {
+			if (wasAlive && m_hpBarGraphic.GetCurrentHP () <= 0) {
 				EnemyManager.instance.OnEnemyDeath (this, killerWeaponType, isDrone);
 				Explode ();
 				KillEnemy ();
@@ -62,7 +62,7 @@ public class Enemy : MonoBehaviour
 		if (m_hpBarGraphic != null) {
 			return m_hpBarGraphic.GetCurrentHP ();
 		}
-		return (IxdeniaNumber)0;
+		return 0;
 	}
 
 	private void Explode ()
@@ -103,7 +103,7 @@ public class Enemy : MonoBehaviour
 		try {
 			// The pool key adds the background index, for example "Plane_background_2", so each
 			// background keeps its own copies of a prefab.
-			enemyGraphicGo = (GameObject)ObjectPool.instance.GetObject (prefab.name + "_background_" + waveData.backgroundIndex, prefab);
+			enemyGraphicGo = ObjectPool.instance.GetObject (prefab.name + "_background_" + waveData.backgroundIndex, prefab);
 		} catch (MissingReferenceException e) {
 			Debug.LogError ("trying to get object from ObjectPool with name " + prefab.name);
 			throw e;

@@ -47,8 +47,8 @@ public class EnemyManager : IxdeniaBehaviour
 		// (N - 1) normal enemies plus one boss. For example, N = 5, hp = 100 and factor 10 give
 		// 400 + 1000 = 1400.
 		return
-		(IxdeniaNumber)(ModelConfiguration.data.ENEMIES_PER_BOSS_WAVE - 1f) * enemyHP //normal enemies
-		+ enemyHP * (IxdeniaNumber)ModelConfiguration.data.BOSS_HP_FACTOR;//boss HP;
+		(ModelConfiguration.data.ENEMIES_PER_BOSS_WAVE - 1f) * enemyHP //normal enemies
+		+ enemyHP * ModelConfiguration.data.BOSS_HP_FACTOR;//boss HP;
 	}
 
 	public void CreateWave (WaveData waveData)
@@ -62,7 +62,7 @@ public class EnemyManager : IxdeniaBehaviour
 			Proxy.instance.NewWave (GetBossWaveHP (waveData.enemyHP));
 		} else {
 			NormalWave (waveData);
-			Proxy.instance.NewWave ((IxdeniaNumber)ModelConfiguration.data.ENEMIES_PER_WAVE * waveData.enemyHP);
+			Proxy.instance.NewWave (ModelConfiguration.data.ENEMIES_PER_WAVE * waveData.enemyHP);
 		}
 
 		WeaponManager.instance.RefreshWave (waveEnemies);
@@ -83,7 +83,7 @@ public class EnemyManager : IxdeniaBehaviour
 				Vector2? maybePosition = AllocatePlaceForEnemy (selectedEnemyGridSize);
 				if (maybePosition != null) {
 					Vector2 position  = maybePosition.Value;
-					GameObject newEnemy = (GameObject)Instantiate (emptyEnemyTemplate);
+					GameObject newEnemy = Instantiate (emptyEnemyTemplate);
 					newEnemy.name = "Enemy " + numberOfEnemies;
 					Enemy enemy = newEnemy.GetComponent <Enemy> ();
 					enemy.SetGraphicPrefab (selectedEnemyPrefab, waveData);
@@ -142,7 +142,7 @@ public class EnemyManager : IxdeniaBehaviour
 
 	public void EnemyDamage ()
 	{
-		IxdeniaNumber currentEnemiesHealth = (IxdeniaNumber)0;
+		IxdeniaNumber currentEnemiesHealth = 0;
 		// Recomputed from every wave enemy after each hit.
 		foreach (var enemyGo in waveEnemies) {
 			currentEnemiesHealth += enemyGo.GetComponent <Enemy> ().GetHP ();
@@ -229,7 +229,7 @@ public class EnemyManager : IxdeniaBehaviour
 		List <GameObject> enemiesInsideRadius = waveEnemies.FindAll (enemy => {
 			// Hit when the distance between centers is at most the blast radius plus the enemy
 			// radius.
-			return (IxdeniaNumber)Vector2.Distance (enemy.GetComponent <Enemy> ().GetCenterPosition (), center) <= radius + (IxdeniaNumber)enemy.GetComponent <Enemy> ().GetRadius ();
+			return Vector2.Distance (enemy.GetComponent <Enemy> ().GetCenterPosition (), center) <= radius + enemy.GetComponent <Enemy> ().GetRadius ();
 		});
 
 		DamageEnemies (enemiesInsideRadius, damage, killerWeaponType);

@@ -104,7 +104,7 @@ public class FreedomFighter {
             return result;
         } else {
             // Example: BASE_UPGRADE_PRICE 100 at level 2 gives 100 * 1.3^3 = 219.7.
-            IxdeniaNumber result = (IxdeniaNumber) (BASE_UPGRADE_PRICE * Mathf.Pow(1.3f, level + 1));
+            IxdeniaNumber result = BASE_UPGRADE_PRICE * Mathf.Pow(1.3f, level + 1);
             return result;
         }
     }
@@ -132,11 +132,11 @@ public class FreedomFighter {
             if (ACCUMULATOR.Equals(FreedomFighterAccumulator.Product)) {
                 // Linear growth: BASE_BENEFIT 2, BENEFIT_FACTOR 0.5 at level 3 gives 2 + 0.5 * 2 =
                 // 3.
-                result = (IxdeniaNumber) (BASE_BENEFIT + BENEFIT_FACTOR * (level - 1));
+                result = BASE_BENEFIT + BENEFIT_FACTOR * (level - 1);
             } else if (ACCUMULATOR.Equals(FreedomFighterAccumulator.Power)) {
                 // Geometric growth: BASE_BENEFIT 2, BENEFIT_FACTOR 1.1 at level 3 gives 2 * 1.21 =
                 // 2.42.
-                result = (IxdeniaNumber) (BASE_BENEFIT * Mathf.Pow(BENEFIT_FACTOR, level - 1));
+                result = BASE_BENEFIT * Mathf.Pow(BENEFIT_FACTOR, level - 1);
             } else {
                 // Throws for any accumulator other than Product or Power, and only when equations
                 // are off.

@@ -100,7 +100,7 @@ public class HelicarrierManager : IxdeniaBehaviour
 
     void CreateHelicarrier(int level)
     {
-        currentHelicarrier = (GameObject)Instantiate(PrefabManager.instance.GetPrefab("HelicarrierLevel" + level));
+        currentHelicarrier = Instantiate(PrefabManager.instance.GetPrefab("HelicarrierLevel" + level));
 		FieldTapNotifier.instance.ChangeFieldTapArea(level);// When creating an helicarrier the notifier area may change
     }
 

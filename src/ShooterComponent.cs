@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -39,10 +38,10 @@ public class ShooterComponent : IxdeniaBehaviour
         this.SetTarget(WeaponManager.instance.GetNewTarget(this));
 
         // A second request 0.5 s later replaces the target picked just above.
-        this.Invoke(new Action(delegate
+        this.Invoke(delegate
         {
             this.SetTarget(WeaponManager.instance.GetNewTarget(this));
-        }), 0.5f);
+        }, 0.5f);
 	}
 	
 	void Update()

@@ -33,7 +33,7 @@ public class TooltipController : IxdeniaBehaviour
     /// </summary>
     public static void AddTooltip(string text, bool wrap, GameObject parent)
     {
-        GameObject tooltip = Instantiate(instance.tooltipPrefab, instance.transform) as GameObject;
+        GameObject tooltip = Instantiate(instance.tooltipPrefab, instance.transform);
         tooltip.GetComponent<RectTransform>().position = getCenter(parent.GetComponent<RectTransform>());
         string[] words = text.Split(' ');
         string newText = string.Empty;

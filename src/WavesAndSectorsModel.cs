@@ -110,7 +110,7 @@ public class WavesAndSectorsModel : IxdeniaBehaviour {
         }
 
         if (zoneTransition && !firstSector) {
-            Invoke(new Action(EffectivizeSectorChange), 4.1f);
+            Invoke(EffectivizeSectorChange, 4.1f);
         } else {
             EffectivizeSectorChange();
         }

@@ -137,7 +137,7 @@ public class WeaponManager : IxdeniaBehaviour {
 		GameObject primaryTurretPrefab = PrefabManager.instance.GetPrefab(WeaponType.PrimaryTurret.ToString());
 		// The prefab's own position is only a start; the turret is moved under the spawn point
 		// next.
-		primaryTurretInstance = (GameObject)GameObject.Instantiate(primaryTurretPrefab, primaryTurretPrefab.transform.position, Quaternion.identity);
+		primaryTurretInstance = GameObject.Instantiate(primaryTurretPrefab, primaryTurretPrefab.transform.position, Quaternion.identity);
 		this.MovePrimaryTurretToSpawnPoint(primaryTurretInstance.transform);
 
 		Weapon weapon = primaryTurretInstance.GetComponent<Weapon>();
@@ -151,7 +151,7 @@ public class WeaponManager : IxdeniaBehaviour {
 	public Weapon CreateWeapon (WeaponType weaponType) {
 		GameObject newWeapon;
 		GameObject weaponTypePrefab = PrefabManager.instance.GetPrefab(weaponType.ToString());
-		newWeapon = (GameObject)GameObject.Instantiate(weaponTypePrefab, weaponTypePrefab.transform.position, Quaternion.identity);
+		newWeapon = GameObject.Instantiate(weaponTypePrefab, weaponTypePrefab.transform.position, Quaternion.identity);
 		
 		Weapon weapon = newWeapon.GetComponent<Weapon>();
 		weapon.Init();

@@ -77,7 +77,7 @@ public class WeaponUpgradeButton : IxdeniaButton {
 
   public void SetPrice(IxdeniaNumber price) {
     // Zero or negative prices are rejected.
-    if (price <= (IxdeniaNumber)0f) {
+    if (price <= 0f) {
       throw new UnityException();
     }
     priceText.text = NumberConverter.Convert(price);

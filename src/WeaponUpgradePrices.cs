@@ -74,7 +74,7 @@ public class WeaponUpgradePrices {
 	public IxdeniaNumber CalculateReassemblyPrice( int weaponLevel ) {
 		// The reassembly price is the upgrade price of the level below times a configured factor.
 		IxdeniaNumber lastWeaponUpgradePrice = CalculateUpgradePrice( weaponLevel - 1 );
-		IxdeniaNumber reassemblyPrice = lastWeaponUpgradePrice * (IxdeniaNumber)ModelConfiguration.data.REASSEMBLE_PRICE_FACTOR;
+		IxdeniaNumber reassemblyPrice = lastWeaponUpgradePrice * ModelConfiguration.data.REASSEMBLE_PRICE_FACTOR;
 		return reassemblyPrice;
 	}
 
@@ -83,9 +83,9 @@ public class WeaponUpgradePrices {
 		// The primary turret's exponent is one lower, so its price at each level equals the price other
 		// weapons have one level earlier.
 		if ( TYPE == WeaponType.PrimaryTurret ) {
-			exponent = (IxdeniaNumber)( (originLevel) - 1 );
+			exponent = originLevel - 1;
 		} else {
-			exponent = (IxdeniaNumber)( (originLevel) - 0 );
+			exponent = originLevel - 0;
 		}
 		var upgradePrice = UPGRADE_PRICE_BIG_MULTIPLIER * (UPGRADE_PRICE_BASE).Pow( exponent );
 		// Freedom fighter buffs can change the raw price before it is returned.
@@ -125,7 +125,7 @@ public class WeaponUpgradePrices {
 	/// bought.
 	/// </summary>
 	public IxdeniaNumber CalculateSumOfUpgradePrices( int firstOriginLevel, int lastDestinationLevel ) {
-		IxdeniaNumber sum = (IxdeniaNumber)0f;
+		IxdeniaNumber sum = 0f;
 		for ( int destinationLevel = firstOriginLevel, lastOriginLevel = ( lastDestinationLevel - 1 ); destinationLevel <= lastOriginLevel; destinationLevel++ ) {
 			sum += CalculatePriceOfOneUpgradeIncludingReassembly( destinationLevel );
 		}

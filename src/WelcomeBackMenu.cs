@@ -33,7 +33,7 @@ public class WelcomeBackMenu : Menu {
 						Hide( );
 						// Hide runs before the notification so the money popup is not covered by
 						// this menu.
-						Proxy.instance.ShowMoneyRewardNotification( earnings * (IxdeniaNumber)2f, ShowBuySomethingMenuMaybe );
+						Proxy.instance.ShowMoneyRewardNotification( earnings * 2f, ShowBuySomethingMenuMaybe );
 					},
 					( ) => { },
 					( ) => { }
@@ -56,7 +56,7 @@ public class WelcomeBackMenu : Menu {
 			( ) => {
 				Proxy.instance.AfterDoubleEarningsVideoOrClaimX2( );
 				Hide( );
-				Proxy.instance.ShowMoneyRewardNotification( earnings * (IxdeniaNumber)2f, ShowBuySomethingMenuMaybe );
+				Proxy.instance.ShowMoneyRewardNotification( earnings * 2f, ShowBuySomethingMenuMaybe );
 			}
 		);
 		AddButtonClickListener(

@@ -174,7 +174,7 @@ public class CombatJobTests
 	[Fact]
 	public void TheBossTimeRunningOutSendsBackOneSectorAndTheBossButtonReturns()
 	{
-		int bossSector = (int)ModelConfiguration.data.SECTORS_PER_BOSS;
+		int bossSector = ModelConfiguration.data.SECTORS_PER_BOSS;
 		Play.Start(PreparedSave(bossSector));
 		Assert.Contains("Enemy Boss", Play.Do("show"));
 		Assert.DoesNotContain("(inactive)", Shown("HUD/BossTimeBar"));

@@ -93,7 +93,7 @@ namespace UnityEngine
 		public static bool Click(GameObject go)
 		{
 			if (go == null || !go.IsLive || !go.activeInHierarchy) return false;
-			var data = new PointerEventData(EventSystem.current) { position = (Vector2)go.transform.position };
+			var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
 			pointerTarget = go;
 			bool handled, wasInFrame = inFrame;
 			inFrame = true;
@@ -513,7 +513,7 @@ namespace UnityEngine
 		internal static void StopCoroutine(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines.ToArray())
-				if (co.owner == (object)owner && (which == null || which == (object)co || co.stack.Contains(which as IEnumerator))) { co.done = true; coroutines.Remove(co); }
+				if (co.owner == (object)owner && (which == null || which == co || co.stack.Contains(which as IEnumerator))) { co.done = true; coroutines.Remove(co); }
 		}
 
 		static void Advance(Coroutine co)

@@ -73,7 +73,7 @@ namespace UnityEngine
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius { get; set; } = 0.5f;
-		internal Vector2 WorldCenter => (Vector2)transform.TransformPoint(offset);
+		internal Vector2 WorldCenter => transform.TransformPoint(offset);
 		internal float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
 	}
 
