@@ -41,7 +41,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
 
         // Module slots are fixed at four, Slot0 to Slot3; each icon starts hidden until
         // ShowModules fills it.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < WeaponModel.MAX_MODULE_COUNT; i++)
         {
             ModuleIcon moduleIcon = FindGameObject("ModuleSlots/Slot" + i + "/ModuleIcon").GetComponent<ModuleIcon>();
             moduleIcons.Add(moduleIcon);
@@ -51,7 +51,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
 
         moduleSlots = new List<GameObject>();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < WeaponModel.MAX_MODULE_COUNT; i++)
         {
             GameObject moduleSlot = FindGameObject("ModuleSlots/Slot" + i);
             moduleSlots.Add(moduleSlot);
@@ -67,7 +67,7 @@ public abstract class BoughtWeaponPanel : IxdeniaBehaviour
             moduleSlots[i].transform.Find("Locked").gameObject.SetActive(false);
         }
 
-        for (int i = weaponModel.GetLastUnlockedModuleSlotIndex() + 1; i < 4; i++)
+        for (int i = weaponModel.GetLastUnlockedModuleSlotIndex() + 1; i < WeaponModel.MAX_MODULE_COUNT; i++)
         {
             moduleSlots[i].transform.Find("Locked").gameObject.SetActive(true);
         }

@@ -49,7 +49,7 @@ public class DailyGiftsMenu : Menu
 		base.Show();
 		// Seven views are assumed; GetGiftView maps 0 to 3 to the first row and 4 to 6 to the
 		// second.
-		for (int i = 0; i < 7; i++) {
+		for (int i = 0; i < DailyGiftsModel.DAY_COUNT; i++) {
 			DailyGift gift = Proxy.instance.GetDailyGift(i);
 			GetGiftView(i).Init();
 			GetGiftView(i).Show(i, gift);
@@ -69,7 +69,7 @@ public class DailyGiftsMenu : Menu
 
 	int GetNextDayIndex(int dayIndex)
 	{
-		return (dayIndex + 1) % 7;
+		return (dayIndex + 1) % DailyGiftsModel.DAY_COUNT;
 	}
 
 

@@ -21,7 +21,7 @@ public class ModuleCombiningMenu : Menu
         base.Init();
         slots = new List<ModuleCombiningSlot>();
         // Expects exactly three children named Slot1 to Slot3.
-        for (int i = 1; i <= 3; ++i)
+        for (int i = 1; i <= GlobalConstants.MODULE_COMBINING_SLOT_COUNT; ++i)
         {
             ModuleCombiningSlot slot = Find("Slot" + i).GetComponent<ModuleCombiningSlot>();
             slots.Add(slot);
@@ -94,7 +94,7 @@ public class ModuleCombiningMenu : Menu
         emptySlot.PutModule(module);
         // The button is enabled only when the third module lands and all three have the same tier
         // below 6.
-        if (GetFilledSlotsCount() == 3 && AreAllSlotsCombinable())
+        if (GetFilledSlotsCount() == GlobalConstants.MODULE_COMBINING_SLOT_COUNT && AreAllSlotsCombinable())
         {
             EnableCombineButton();
         }
@@ -104,7 +104,7 @@ public class ModuleCombiningMenu : Menu
     {
         int firstModuleTier = slots[0].GetTier();
         // Tier 6 modules cannot be combined further.
-        return slots.TrueForAll(slot => slot.GetTier() == firstModuleTier && slot.GetTier() < 6);
+        return slots.TrueForAll(slot => slot.GetTier() == firstModuleTier && slot.GetTier() < GlobalConstants.MODULE_TIERS_COUNT);
     }
 
     private void EnableCombineButton()

@@ -25,7 +25,7 @@ public class ModuleItem : IxdeniaBehaviour {
 			} else if (ModuleCombiningMenu.instance.IsOn() && ModuleCombiningMenu.instance.IsThereEmptySlot()) {
 				// Tier 6 modules are never offered for combining, since merging three raises the
 				// tier by one.
-				if (module.TIER < 6) {
+				if (module.TIER < GlobalConstants.MODULE_TIERS_COUNT) {
 					PutModuleToCombine();
 				}
 			} else if (!ConfirmMenu.instance.IsOn()) {

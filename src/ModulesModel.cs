@@ -131,7 +131,7 @@ public class ModulesModel {
 			if (GetModuleFieldValue<T>(module, fieldName).Equals(fieldValue)) {					
 				// One third for each match assumes three inputs, so the chances for three modules
 				// total about 1.
-				chance += 0.33333334f;					
+				chance += 1f / GlobalConstants.MODULE_COMBINING_SLOT_COUNT;					
 			}			
 		}
 		return chance;

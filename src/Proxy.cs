@@ -606,7 +606,7 @@ public class Proxy : IxdeniaBehaviour
 		}
 
 		RemoveModuleFromInventory(module);
-		PutModuleInWeapon(weaponType, module, -1);
+		PutModuleInWeapon(weaponType, module, GlobalConstants.FIRST_EMPTY_SLOT);
 		ModulesTutorial.instance.OnModuleAttachedToWeaponInField();
 	}
 

@@ -110,7 +110,7 @@ public class WavesAndSectorsModel : IxdeniaBehaviour {
         }
 
         if (zoneTransition && !firstSector) {
-            Invoke(EffectivizeSectorChange, 4.1f);
+            Invoke(EffectivizeSectorChange, BackgroundManager.CLOUDS_DURATION);
         } else {
             EffectivizeSectorChange();
         }

@@ -530,7 +530,7 @@ public class WeaponModel {
     {
         // A slot index of -1 means take the first empty unlocked slot; this throws if none is
         // left.
-        if (slotIndex == -1) {
+        if (slotIndex == GlobalConstants.FIRST_EMPTY_SLOT) {
             slotIndex = GetFirstEmptySlotIndex ();
         }
         // Any module already in that slot is overwritten without being returned to the inventory.

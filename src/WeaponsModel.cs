@@ -222,7 +222,7 @@ public class WeaponsModel  {
 
 	public bool DoesWeaponHaveMaxModules(WeaponType weaponType){
 		// A weapon counts as full only at exactly 4 modules.
-		return weaponModelsByType [weaponType].GetModulesCount () == 4;
+		return weaponModelsByType [weaponType].GetModulesCount () == GlobalConstants.MAX_MODULES_PER_WEAPON;
 	}
 	#endregion
 
