@@ -120,11 +120,11 @@ public class BoostsModel : IxdeniaObject {
 		foreach ( var boostType in timeBoosts ) {
 			var boost = boostsByType[boostType] as NormalBoost;
 			if ( boost.IsActivated( ) ) {
-				float fractionOfTimeBoostedNew = boost.CalculateFractionOfTimeActivated( timeToCompleteSector );
-				float fractionOfTimeNotBoost = 1.0f - fractionOfTimeBoostedNew;
+				float fractionOfTimeBoosted = boost.CalculateFractionOfTimeActivated( timeToCompleteSector );
+				float fractionOfTimeNotBoost = 1.0f - fractionOfTimeBoosted;
 				// The boosted share of the time shrinks by FACTOR, e.g. 100 s half-boosted at 2x
 				// gives 50/2 + 50 = 75 s. The two boosts apply one after another.
-				timeToCompleteSector = timeToCompleteSector * fractionOfTimeBoostedNew / boost.FACTOR + timeToCompleteSector * fractionOfTimeNotBoost;
+				timeToCompleteSector = timeToCompleteSector * fractionOfTimeBoosted / boost.FACTOR + timeToCompleteSector * fractionOfTimeNotBoost;
 			}
 		}
 		return timeToCompleteSector;
@@ -133,10 +133,10 @@ public class BoostsModel : IxdeniaObject {
 	public float CalculateSectorCashFactor( float time ) {
 		var boost = boostsByType[BoostType.ValuableMetal] as NormalBoost;
 		if ( boost.IsActivated( ) ) {
-			float fractionOfTimeBoostedNew = boost.CalculateFractionOfTimeActivated( time );
-			float fractionOfTimeNotBoost = 1.0f - fractionOfTimeBoostedNew;
+			float fractionOfTimeBoosted = boost.CalculateFractionOfTimeActivated( time );
+			float fractionOfTimeNotBoost = 1.0f - fractionOfTimeBoosted;
 			// A weighted average, e.g. half of the time at 3x gives 0.5*3 + 0.5 = 2.
-			float factor = fractionOfTimeBoostedNew * boost.FACTOR + fractionOfTimeNotBoost;
+			float factor = fractionOfTimeBoosted * boost.FACTOR + fractionOfTimeNotBoost;
 			return factor;
 		} else {
 			return 1f;

@@ -9,7 +9,7 @@ public class EnemyManager : IxdeniaBehaviour
 	public float spawnY;
 	public Vector2Int GridSize;
 	public GameObject emptyEnemyTemplate;
-	private WaveData currenWavetData;
+	private WaveData currentWaveData;
 
 	public void AfterLoadingField ()
 	{
@@ -53,7 +53,7 @@ public class EnemyManager : IxdeniaBehaviour
 
 	public void CreateWave (WaveData waveData)
 	{
-		currenWavetData = waveData;
+		currentWaveData = waveData;
 		// The grid is cleared before any enemy of the new wave is placed.
 		ResetGrid ();
 		waveEnemies.Clear ();
@@ -257,6 +257,6 @@ public class EnemyManager : IxdeniaBehaviour
 	{
 		// Rebuilds from the last wave data, so enemy prefabs and positions are chosen at random
 		// again.
-		CreateWave (currenWavetData);
+		CreateWave (currentWaveData);
 	}
 }

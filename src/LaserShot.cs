@@ -7,7 +7,7 @@ using UnityEngine;
 public class LaserShot : IxdeniaBehaviour
 {
     [HideInInspector]
-	private GameObject lastTargetPos;
+	private GameObject lastTarget;
     [HideInInspector]
     public Enemy lastTargetEnemy;
     [HideInInspector]
@@ -35,7 +35,7 @@ public class LaserShot : IxdeniaBehaviour
 	{	
 		// Checks the target object rather than the Enemy component, so the Enemy may be null if
 		// the target lacks one.
-		if(lastTargetPos != null)
+		if(lastTarget != null)
 		{
             DealDamage(lastTargetEnemy);
         }
@@ -47,11 +47,11 @@ public class LaserShot : IxdeniaBehaviour
 	{		
         if (laserEnabled)
 		{
-            if(lastTargetPos != null)
+            if(lastTarget != null)
 			{
 				// Aims at the enemy's centre offset captured when the target was set, not its
 				// pivot.
-				targetWithOffset = lastTargetPos.transform.position + targetOffset;
+				targetWithOffset = lastTarget.transform.position + targetOffset;
                 lineRenderer.SetPosition(1, targetWithOffset);
             }
             lineRenderer.SetPosition(0, transform.position);
@@ -62,8 +62,8 @@ public class LaserShot : IxdeniaBehaviour
 	{
 
         // A null target clears the aim but keeps the old enemy reference.
-        lastTargetPos = target;
-        if (lastTargetPos != null)
+        lastTarget = target;
+        if (lastTarget != null)
         {
 			lastTargetEnemy = target.GetComponent<Enemy>();
 			targetOffset = lastTargetEnemy.GetCenterOffset ();

@@ -14,7 +14,7 @@ public class MainWeaponsMenu : WeaponsMenu
     private BuyMultiplierButton buyMultiplierButton;
     private GameObject attentionDot;
     private WeaponType? lastAttentionWeapon;
-    private WeaponType? __newWeaponType;
+    private WeaponType? newWeaponType;
 
     public override void Init()
     {
@@ -145,11 +145,11 @@ public class MainWeaponsMenu : WeaponsMenu
         base.UpdatePanels(onlyAffordabilities);
         // The attention dot lights only while the menu is closed and only once per newly
         // affordable weapon, so the same weapon does not raise it again.
-        __newWeaponType = Proxy.instance.GetFirstUnboughtAffordableWeaponType();
-        if (__newWeaponType != null && __newWeaponType != lastAttentionWeapon && !IsOn())
+        newWeaponType = Proxy.instance.GetFirstUnboughtAffordableWeaponType();
+        if (newWeaponType != null && newWeaponType != lastAttentionWeapon && !IsOn())
         {
             GetAttentionDot().SetActive(true);
-            lastAttentionWeapon = __newWeaponType;
+            lastAttentionWeapon = newWeaponType;
         }
     }
 

@@ -247,17 +247,17 @@ public class ObjectPoolItem
 	public GameObject GetObject()
 	{
 		// An empty stack grows the pool by one new instance instead of failing.
-		GameObject d = this.availables.Count > 0 ? this.availables.Pop() : this.CreateInstance();
+		GameObject instance = this.availables.Count > 0 ? this.availables.Pop() : this.CreateInstance();
 
 		// Instances from CreateInstance are named here, since that method does not set the prefix.
-		d.name = "__" + prefabName;
+		instance.name = "__" + prefabName;
 
-		d.SetActive(true);
+		instance.SetActive(true);
 		// Each reuse resets the position to the template's, not to where the object was left.
-		d.transform.position = prefab.transform.position;
+		instance.transform.position = prefab.transform.position;
 
-		this.inUse.Add(d);
-		return d;
+		this.inUse.Add(instance);
+		return instance;
 	}
 
 	public void ReleaseObject(GameObject obj)

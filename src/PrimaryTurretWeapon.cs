@@ -50,10 +50,10 @@ public class PrimaryTurretWeapon : Weapon
     /// <summary>
     /// Rotate both cannons for view, simulating the turret tracking the selected enemy.
     /// </summary>
-    /// <param name="targetRotation">Target rotation for both weapons' cannons.</param>
-    public void RotateBothCannons(Vector3 targetRotation)
+    /// <param name="targetPosition">Target position for both weapons' cannons.</param>
+    public void RotateBothCannons(Vector3 targetPosition)
 	{
-		Vector3 diference = targetRotation - this.transform.position;
+		Vector3 diference = targetPosition - this.transform.position;
 		// Atan2(x, y) measures from the +Y axis, clockwise-positive; a target straight right gives
 		// 90, negated to Z -90 so the cannons turn right.
 		float rotationZ = Mathf.Atan2(diference.x, diference.y) * Mathf.Rad2Deg;

@@ -17,12 +17,12 @@ public class StartUpScript : MonoBehaviour {
         started = true;
         // Loads every UpdateableScriptableObject so that FindObjectsOfTypeAll below can find them.
         Resources.LoadAll(string.Empty, typeof(UpdateableScriptableObject));
-        var screens = Resources.FindObjectsOfTypeAll(typeof(UpdateableScriptableObject));
-        foreach (UpdateableScriptableObject screen in screens) {
+        var configurations = Resources.FindObjectsOfTypeAll(typeof(UpdateableScriptableObject));
+        foreach (UpdateableScriptableObject configuration in configurations) {
             // Only debug builds with androidAutoUpdate refresh, and each update is awaited before
             // any scene starts loading.
-            if (screen.androidAutoUpdate && Debug.isDebugBuild) {
-                yield return screen.UpdateValues();
+            if (configuration.androidAutoUpdate && Debug.isDebugBuild) {
+                yield return configuration.UpdateValues();
             }
         }
         float totalProgress = 0;

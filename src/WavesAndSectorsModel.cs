@@ -250,9 +250,9 @@ public class WavesAndSectorsModel : IxdeniaBehaviour {
 
                 if (this.isAutonextSectorOn)
                 {
-                    int nextSectorReference = this.sector + 1;
-                    bool playExplosionSound = IsBossSector(this.sector); // We check for isBossSector before changing this.sector
-                    SetSector(nextSectorReference, false, true, playExplosionSound);
+                    int nextSector = this.sector + 1;
+                    bool waitForBossExplosion = IsBossSector(this.sector); // We check for isBossSector before changing this.sector
+                    SetSector(nextSector, false, true, waitForBossExplosion);
                     sectorIncreased = true;
                 } else {
                     Proxy.instance.SetNextSectorButtonInteractable(true);

@@ -75,20 +75,20 @@ public class WeaponManager : IxdeniaBehaviour {
 		}
 
 		// These weapon types take targets only from the row with the lowest target y.
-		bool turretTargetsFromPlus1Row = shooter.GetComponent<LaserWeapon>() != null || shooter.GetComponent<FlameThrowerWeapon>() != null || shooter.GetComponent<EyeOfGodWeapon>() != null;
+		bool targetsLowestRowOnly = shooter.GetComponent<LaserWeapon>() != null || shooter.GetComponent<FlameThrowerWeapon>() != null || shooter.GetComponent<EyeOfGodWeapon>() != null;
 		
-		if (turretTargetsFromPlus1Row) {
+		if (targetsLowestRowOnly) {
 			// Sorting reorders the shared wave list in place; index 0 then holds the lowest row,
 			// which the filter below compares against.
 			this.currentWave.Sort(((GameObject a, GameObject b) => a.GetComponent<Enemy>().targetPosition.y.CompareTo(b.GetComponent<Enemy>().targetPosition.y)));
 			// The boss filter applies here as well, so a lowest row made only of bosses gives no
 			// target even if other rows have enemies.
-			List<GameObject> targetEnemiesFromPlus1Row = this.currentWave.FindAll(((GameObject enemyObject) => !enemyObject.GetComponent<Enemy>().IsBoss() && enemyObject.GetComponent<Enemy>().targetPosition.y == this.currentWave[0].GetComponent<Enemy>().targetPosition.y));
-			return targetEnemiesFromPlus1Row.mGetRandomListElement();
+			List<GameObject> lowestRowEnemies = this.currentWave.FindAll(((GameObject enemyObject) => !enemyObject.GetComponent<Enemy>().IsBoss() && enemyObject.GetComponent<Enemy>().targetPosition.y == this.currentWave[0].GetComponent<Enemy>().targetPosition.y));
+			return lowestRowEnemies.mGetRandomListElement();
 		}
 
-		List<GameObject> targetEnemiesFromDefaultRow = this.currentWave.FindAll(((GameObject enemyObject) => !enemyObject.GetComponent<Enemy>().IsBoss()));
-		return targetEnemiesFromDefaultRow.mGetRandomListElement();
+		List<GameObject> nonBossEnemies = this.currentWave.FindAll(((GameObject enemyObject) => !enemyObject.GetComponent<Enemy>().IsBoss()));
+		return nonBossEnemies.mGetRandomListElement();
 	}
 
 	// boss have to be targeted last

@@ -702,16 +702,16 @@ public class WeaponModel {
 
     public void LoadReassemblies(WeaponStorable weaponStorable) {
 
-        int bothLevels;
+        int boughtUpToLevel;
         if(weaponStorable.isCurrentReassemblyBought) {
-            bothLevels = weaponStorable.level;
+            boughtUpToLevel = weaponStorable.level;
         } else {
             // If the reassembly at the saved level was not bought, only levels below it count as
             // bought.
-            bothLevels = weaponStorable.level - 1;
+            boughtUpToLevel = weaponStorable.level - 1;
         }
 
-        Model.instance.GetReassembliesModel().SetAllReassembliesBoughtUpTo(TYPE, bothLevels);
+        Model.instance.GetReassembliesModel().SetAllReassembliesBoughtUpTo(TYPE, boughtUpToLevel);
         upgradePrices.RecalculateSumOfUpgradePrices(level);
     }
 

@@ -70,8 +70,8 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { Tick(); return new AnimatorStateInfo { stateName = state, time = stateTime }; }
-		public void SetTrigger(string name) { Tick(); triggers.Add(name); Check(); }
-		public void SetBool(string name, bool value) { Tick(); bools[name] = value; Check(); }
+		public void SetTrigger(string name) { Tick(); triggers.Add(name); CheckTransitions(); }
+		public void SetBool(string name, bool value) { Tick(); bools[name] = value; CheckTransitions(); }
 		public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
@@ -91,11 +91,11 @@ namespace UnityEngine
 				stateTime += Engine.FrameTime * speed;
 				var s = runtimeAnimatorController?.GetState(state);
 				if (s != null && s.duration > 0 && s.next != null && stateTime >= s.duration) Enter(s.next);
-				Check();
+				CheckTransitions();
 			}
 		}
 
-		void Check()
+		void CheckTransitions()
 		{
 			if (runtimeAnimatorController == null) return;
 			for (int guard = 0; guard < 8; guard++)
