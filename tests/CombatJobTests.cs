@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs J1-J4: the start and the HUD, tapping the turret and overdrive, automatic combat and money per kill,
+/// The start and the HUD, tapping the turret and overdrive, automatic combat and money per kill,
 /// sectors, waves, bosses and auto-next; then the rules they rest on.
 /// </summary>
 public class CombatJobTests
@@ -169,7 +169,7 @@ public class CombatJobTests
 		Play.NoErrors();
 	}
 
-	// Rules the jobs rest on.
+	// Rules the tests above rest on.
 
 	[Fact]
 	public void TheBossTimeRunningOutSendsBackOneSectorAndTheBossButtonReturns()

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text.Json;
 using Xunit;
 
-// Issue 3: the big number (arithmetic past double's range, HUD formatting, text and JSON forms)
+// The big number (arithmetic past double's range, HUD formatting, text and JSON forms)
 // and the equation parser of the config.
 public class IxdeniaNumberTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Progress jobs: prestige reset, freedom fighters, modules (buy, attach/swap/remove, discard, combine).
+/// Progress: prestige reset, freedom fighters, modules (buy, attach/swap/remove, discard, combine).
 /// </summary>
 public class ProgressJobTests
 {

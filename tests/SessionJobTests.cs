@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs around a play session: offline earnings and welcome back, tutorials, settings and language,
+/// Tests around a play session: offline earnings and welcome back, tutorials, settings and language,
 /// feedback prompt, GDPR disclaimer, cheats bar, save and load, notifications on pause.
 /// </summary>
 public class SessionJobTests

@@ -7,7 +7,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the five sheet readers end to end, from Read() on a CSV that SheetServer serves in-process.
+// The five sheet readers end to end, from Read() on a CSV that SheetServer serves in-process.
 public class SheetTests : IDisposable
 {
 	readonly string dir = Path.Combine(Path.GetTempPath(), "sheets-" + Guid.NewGuid().ToString("N"));

@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// Drones, the store's in-app purchases, video ads, the offer wall, boosts, daily gifts and
-/// achievements (jobs J17-J19, J21, J23, J24, J26).
+/// achievements.
 /// </summary>
 public class StoreJobTests
 {

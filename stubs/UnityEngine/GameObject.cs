@@ -27,7 +27,7 @@ namespace UnityEngine
 			if (!prefab) { scene = Engine.currentScene ?? Engine.activeScene; Engine.AddRoot(this); }
 		}
 
-		/// <summary>Not Unity API: an asset object outside every scene (see CONTRACT.md). Parent children under it before adding their components.</summary>
+		/// <summary>Not Unity API: an asset object outside every scene. Parent children under it before adding their components.</summary>
 		public static GameObject CreatePrefab(string name) { var g = new GameObject(name, true); Engine.assets.Add(g); return g; }
 
 		public GameObject gameObject => this;
