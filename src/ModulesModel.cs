@@ -226,7 +226,7 @@ public class ModulesModel {
 		} else if (gift.GetTier() == ModuleDailyGiftTier.Medium) {
 			itemType = StoreItemType.Tier3To4Module;						
 		} else {
-			// Only Small and Medium gifts exist; any other tier throws.
+			// Only Low and Medium gifts exist; any other tier throws.
 			throw new UnityException();
 		}
 		module.TIER = CalculateRandomTier(itemType);
