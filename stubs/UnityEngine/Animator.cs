@@ -82,7 +82,7 @@ namespace UnityEngine
 		// Time passes frame by frame: the animator catches up whenever it is asked, so no message is needed.
 		void Tick()
 		{
-			base.Check();
+			Check();
 			if (state == null && runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null) { lastFrame = Engine.frameCount; Enter(runtimeAnimatorController.defaultState); }
 			if (!isActiveAndEnabled) { lastFrame = Engine.frameCount; return; }
 			while (lastFrame < Engine.frameCount)
